@@ -1,0 +1,49 @@
+using System;
+using UnityEngine;
+
+public static class EzSharing
+{
+    
+    public static void TwitterShare(string url, string text)
+    {
+        // A null or empty url leaves the url parameter out. The text is appended unescaped.
+        var tweetLink = string.IsNullOrEmpty(url) ? string.Empty : "&url=" + Uri.EscapeUriString(url);
+        var webLink = "https://twitter.com/intent/tweet?text=" + text + tweetLink;
+
+        Application.OpenURL(webLink);
+    }
+
+    //Share function for Facebook
+    public static void FacebookShare(string url)
+    {
+        // Only null is rejected; an empty url still opens the sharer.
+        if (null == url)
+        {
+            Debug.Log("URL can't be null");
+            return;
+        }
+
+        var webLink = "https://fb.com/sharer.php?u=" + Uri.EscapeUriString(url);
+
+        Application.OpenURL(webLink);
+    }
+
+    //Share function for VK
+    public static void VKShare(string url, string title, string description, string imageURL, bool noparse)
+    {
+        if (null == url)
+        {
+            Debug.Log("URL can't be null");
+            return;
+        }
+
+        // Null parameters are omitted. Title and description are appended unescaped, and noparse
+        // is written as "True" or "False".
+        var titleParam = title == null ? string.Empty : "&title=" + title;
+        var descriptionParam = description == null ? string.Empty : "&description=" + description;
+        var imageURLParam = imageURL == null ? string.Empty : "&image=" + Uri.EscapeUriString(imageURL);
+        var webLink = "https://vk.com/share.php?url=" + Uri.EscapeUriString(url) + titleParam + descriptionParam + imageURLParam + "&noparse=" + noparse;
+
+        Application.OpenURL(webLink);
+    }
+}
