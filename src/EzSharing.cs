@@ -4,7 +4,7 @@ using UnityEngine;
 public static class EzSharing
 {
     
-    public static void TwitterShare(string url, string text)
+    public static void TwitterShare(string url, string text = null)
     {
         // A null or empty url leaves the url parameter out. The text is appended unescaped.
         var tweetLink = string.IsNullOrEmpty(url) ? string.Empty : "&url=" + Uri.EscapeUriString(url);
@@ -29,7 +29,7 @@ public static class EzSharing
     }
 
     //Share function for VK
-    public static void VKShare(string url, string title, string description, string imageURL, bool noparse)
+    public static void VKShare(string url, string title = null, string description = null, string imageURL = null, bool noparse = false)
     {
         if (null == url)
         {

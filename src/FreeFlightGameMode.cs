@@ -178,4 +178,22 @@ public class FreeFlightGameMode : AbstractComponentGameMode
     {
         return isPaused;
     }
+
+    /// <summary>
+    /// Leaves the flight. Like GameOver it adds no rewards.
+    /// </summary>
+    public override void ExitGame()
+    {
+        if (isPaused)
+        {
+            PauseOnOff();
+        }
+        isPlaying = false;
+        OnGameExitEventCall();
+    }
+
+    public override List<Rewards> GetRewardsForGame()
+    {
+        return new List<Rewards>();
+    }
 }

@@ -21,7 +21,7 @@ public class GameScenesManager : AbstractComponentManager
 
         public override void Initialize(Action callback)
         {
-            if (_currentState == ManagerStates.NotInitialized)
+            if (_currentState == ManagerStates.NotInitialize)
             {
                 _currentState = ManagerStates.Initialization;
 

@@ -50,7 +50,7 @@ public class GameplayManager : AbstractComponentManager
         /// </summary>
         public override void Initialize(Action callback)
         {
-            if (_currentState == ManagerStates.NotInitialized)
+            if (_currentState == ManagerStates.NotInitialize)
             {
                 _currentState = ManagerStates.Initialization;
 

@@ -13,7 +13,8 @@ public class PlaneInputController : MonoBehaviour
     {
         direct,
         follow,
-        patrol
+        patrol,
+        levelFlight
     }
 
     private EnemyJetController jetController;

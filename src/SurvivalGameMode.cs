@@ -527,7 +527,7 @@ public class SurvivalGameMode : AbstractComponentGameMode
             // Picks the score by LoosedControl, then clears the flag after scoring.
             targetPlaneController.OnEnemyDead += () =>
             {
-                if (targetPlaneController.LoseControl)
+                if (targetPlaneController.LoosedControl)
                     enemies.Remove(targetPlaneController.gameObject);
                 score += targetPlaneController.LoosedControl ? scoreForKillWithMachineGun : scoreForKill;
 

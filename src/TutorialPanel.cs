@@ -150,7 +150,7 @@ public class TutorialPanel : MonoBehaviour, IGameModeUIWidget
         while (cont)
         {
             // Waits while an aerobatic other than NONE is running.
-            if (gameMode.GetPlayerJetController().curAerobatic != null && gameMode.GetPlayerJetController().curAerobatic.aerobatic != AEROBATIC_TYPE.NONE)
+            if (gameMode.GetPlayerJetController().curAerobatic != null && gameMode.GetPlayerJetController().curAerobatic.aerobatic != Aerobatics.NONE)
             {
                 yield return null;
                 continue;

@@ -1,0 +1,95 @@
+using System;
+using System.Globalization;
+using System.Linq;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using UnityEngine.UI;
+
+/// <summary>
+/// The Unity player's part: starts the game and runs the frame loop on typed commands.
+/// </summary>
+public static class Host
+{
+    public static void Start()
+    {
+        Engine.Reset();
+        Scenes.Register();
+        SceneManager.LoadScene("Startup");
+        Engine.Step();
+    }
+
+    /// <summary>
+    /// Runs one command line. Returns false for a line it does not know.
+    /// </summary>
+    public static bool Execute(string line)
+    {
+        var words = line.Split(new[] { ' ', '\t' }, StringSplitOptions.RemoveEmptyEntries);
+        if (words.Length == 0) return true;
+        string arg = words.Length > 1 ? words[1] : null;
+        switch (words[0])
+        {
+            case "wait":
+                Engine.Run(float.Parse(arg, CultureInfo.InvariantCulture));
+                return true;
+            case "click":
+                var button = Find<Button>(arg);
+                if (button == null || !button.interactable)
+                {
+                    Console.WriteLine("No active, interactable button " + arg);
+                    return true;
+                }
+                button.onClick.Invoke();
+                Engine.Step();
+                return true;
+            case "toggle":
+                var toggle = Find<Toggle>(arg);
+                if (toggle == null)
+                {
+                    Console.WriteLine("No active toggle " + arg);
+                    return true;
+                }
+                toggle.isOn = true;
+                Engine.Step();
+                return true;
+            case "key":
+                Input.PressKey((KeyCode)Enum.Parse(typeof(KeyCode), arg));
+                Engine.Step();
+                return true;
+            case "axis":
+                Input.SetAxis(arg, float.Parse(words[2], CultureInfo.InvariantCulture));
+                return true;
+            case "screen":
+                Console.Write(Screen());
+                return true;
+        }
+        return false;
+    }
+
+    public static T Find<T>(string name) where T : Component
+    {
+        return Engine.Objects.Where(go => go.activeInHierarchy && go.name == name)
+            .Select(go => go.GetComponent<T>()).FirstOrDefault(c => c != null);
+    }
+
+    /// <summary>
+    /// Each active Text, Button, Toggle and Slider with its state, and the GUI labels of the last
+    /// frame.
+    /// </summary>
+    public static string Screen()
+    {
+        var s = new System.Text.StringBuilder();
+        foreach (var go in Engine.Objects.Where(go => go.activeInHierarchy).ToList())
+        {
+            var text = go.GetComponent<Text>();
+            if (text != null && text.enabled) s.AppendLine("Text " + go.name + ": " + text.text);
+            var button = go.GetComponent<Button>();
+            if (button != null) s.AppendLine("Button " + go.name + (button.interactable ? "" : " (disabled)"));
+            var toggle = go.GetComponent<Toggle>();
+            if (toggle != null) s.AppendLine("Toggle " + go.name + (toggle.isOn ? " on" : " off"));
+            var slider = go.GetComponent<Slider>();
+            if (slider != null) s.AppendLine("Slider " + go.name + ": " + slider.value.ToString("0.##", CultureInfo.InvariantCulture));
+        }
+        foreach (var label in GUI.labels) s.AppendLine("Label: " + label);
+        return s.ToString();
+    }
+}

@@ -1,0 +1,6 @@
+public enum Aerobatics
+{
+    NONE,
+    BarrelRoll,
+    Loop
+}

@@ -1,0 +1,7 @@
+using UnityEngine;
+
+// PLACEHOLDER (issue 5)
+public class CameraShake : MonoBehaviour
+{
+    public void Shake(float duration, float amount) { }
+}

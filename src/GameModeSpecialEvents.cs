@@ -1,0 +1,6 @@
+public enum GameModeSpecialEvents
+{
+    misilleDodge,
+    playerAttack,
+    enemyDestroyed
+}

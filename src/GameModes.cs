@@ -1,0 +1,8 @@
+public enum GameModes
+{
+    OneWayFlight,
+    AirRings,
+    Pursuit,
+    Survival,
+    FreeFlight
+}

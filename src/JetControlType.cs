@@ -1,0 +1,5 @@
+public enum JetControlType
+{
+    Gyroscope,
+    Joystick
+}

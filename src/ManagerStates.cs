@@ -1,0 +1,6 @@
+public enum ManagerStates
+{
+    NotInitialize,
+    Initialization,
+    Ready
+}

@@ -1,0 +1,6 @@
+using UnityEngine;
+
+// PLACEHOLDER (issue 4)
+public class PlayerJetHangarAnimation : MonoBehaviour
+{
+}

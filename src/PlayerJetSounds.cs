@@ -1,0 +1,7 @@
+using UnityEngine;
+
+// PLACEHOLDER (issue 5)
+public class PlayerJetSounds : MonoBehaviour
+{
+    public void MissileApproach() { }
+}

@@ -1,0 +1,9 @@
+using UnityEngine;
+
+// PLACEHOLDER (issue 6)
+public class RadarUIWidget : MonoBehaviour, IGameModeUIWidget
+{
+    public bool DontActivateOnStart;
+
+    public void Initialize(AbstractComponentGameMode gameMode) { }
+}

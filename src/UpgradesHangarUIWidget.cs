@@ -1,0 +1,7 @@
+using UnityEngine;
+
+// PLACEHOLDER (issue 4)
+public class UpgradesHangarUIWidget : MonoBehaviour
+{
+    public void UpdateUpgrades(Jets jet, JetConfigurator config) { }
+}

@@ -1,0 +1,43 @@
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+/// <summary>
+/// Shared steps of the tests: the game started as the example starts it, and typed commands.
+/// </summary>
+public static class Play
+{
+    /// <summary>
+    /// Starts the game and runs until the Hangar is loaded.
+    /// </summary>
+    public static void ToHangar()
+    {
+        Host.Start();
+        Run("wait 3");
+        Assert.Equal("Hangar", SceneManager.GetActiveScene().name);
+    }
+
+    /// <summary>
+    /// Runs typed commands as the example does.
+    /// </summary>
+    public static void Run(params string[] lines)
+    {
+        foreach (var line in lines)
+        {
+            Assert.True(Host.Execute(line), line);
+        }
+    }
+
+    /// <summary>
+    /// A scene of its own, for a component that no scene of the game holds.
+    /// </summary>
+    public static void Scene(System.Action build)
+    {
+        Engine.Reset();
+        Engine.RegisterScene("Test", build);
+        SceneManager.LoadScene("Test");
+        Engine.Step();
+    }
+}
