@@ -10,6 +10,7 @@ public static class Scenes
     public static void Register()
     {
         FlightPrefabs.Create();
+        EnemyPrefabs.Create();
         GamePrefabs.Create();
         Engine.RegisterScene("Startup", StartupScene.Build);
         Engine.RegisterScene("Hangar", HangarScene.Build);

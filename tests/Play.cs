@@ -20,6 +20,16 @@ public static class Play
     }
 
     /// <summary>
+    /// From the Hangar's mode selection: the mode toggle on, the desert map, start; then runs
+    /// until the countdown is over and the player has control.
+    /// </summary>
+    public static void ToGame(string modeToggle)
+    {
+        ToHangar();
+        Run("click startGameButton", "toggle " + modeToggle, "click startButton", "wait 7");
+    }
+
+    /// <summary>
     /// Runs typed commands as the example does.
     /// </summary>
     public static void Run(params string[] lines)
