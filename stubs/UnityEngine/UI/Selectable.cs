@@ -1,5 +1,5 @@
-// Stand-in for Unity's UI controls (UnityEngine.UI: Selectable, Button, Toggle, Slider): state and
-// events only; the host presses them.
+// Stand-in for Unity's UI controls (UnityEngine.UI: Selectable, Button, Toggle, ToggleGroup, Slider):
+// state and events only; the host presses them.
 using UnityEngine.Events;
 
 namespace UnityEngine.UI
@@ -21,15 +21,28 @@ namespace UnityEngine.UI
         public class ToggleEvent : UnityEvent<bool> { }
 
         public ToggleEvent onValueChanged = new ToggleEvent();
+        public ToggleGroup group;
         [SerializeField] bool on;
 
-        // onValueChanged fires only when the value changes.
+        // onValueChanged fires only when the value changes. Turned on, it turns the other active
+        // toggles of its group off.
         public bool isOn
         {
             get => on;
-            set { if (on == value) return; on = value; onValueChanged.Invoke(value); }
+            set
+            {
+                if (on == value) return;
+                on = value;
+                if (on && group != null)
+                    foreach (var other in FindObjectsOfType<Toggle>())
+                        if (other != this && other.group == group) other.isOn = false;
+                onValueChanged.Invoke(value);
+            }
         }
     }
+
+    // Only one toggle of a group is on at a time (see Toggle.group).
+    public class ToggleGroup : MonoBehaviour { }
 
     public class Slider : Selectable
     {
