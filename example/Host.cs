@@ -19,7 +19,8 @@ public static class Host
     }
 
     /// <summary>
-    /// Runs one command line. Returns false for a line it does not know.
+    /// Runs one command line. A click or toggle happens within a frame, before Update, as Unity's
+    /// event system handles it. Returns false for a line it does not know.
     /// </summary>
     public static bool Execute(string line)
     {
@@ -38,8 +39,7 @@ public static class Host
                     Console.WriteLine("No active, interactable button " + arg);
                     return true;
                 }
-                button.onClick.Invoke();
-                Engine.Step();
+                Engine.Step(button.onClick.Invoke);
                 return true;
             case "toggle":
                 var toggle = Find<Toggle>(arg);
@@ -48,8 +48,7 @@ public static class Host
                     Console.WriteLine("No active toggle " + arg);
                     return true;
                 }
-                toggle.isOn = true;
-                Engine.Step();
+                Engine.Step(() => toggle.isOn = true);
                 return true;
             case "key":
                 Input.PressKey((KeyCode)Enum.Parse(typeof(KeyCode), arg));

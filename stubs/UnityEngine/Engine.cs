@@ -84,14 +84,15 @@ namespace UnityEngine
             for (int i = (int)Math.Round(seconds * 60); i > 0; i--) Step();
         }
 
-        // One frame.
-        public static void Step()
+        // One frame. input, if given, runs before Update, where Unity's event system handles clicks.
+        public static void Step(Action input = null)
         {
             Time.BeginFrame();
             SceneManager.Prepare();
             foreach (var m in Scripts()) m.TryStart();
             if (Time.deltaTime > 0) Physics.Step();
-            var frame = Scripts(); // made during Update: from the next frame
+            var frame = Scripts(); // made during input or Update: from the next frame
+            input?.Invoke();
             foreach (var m in frame)
                 if (!m.destroyed && m.isActiveAndEnabled) { m.TryStart(); m.Send("Update"); }
             foreach (var c in coroutines.ToList()) if (!c.done && c.Due) c.Advance();
