@@ -55,7 +55,8 @@ public static class Host
                 Engine.Step();
                 return true;
             case "axis":
-                Input.SetAxis(arg, float.Parse(words[2], CultureInfo.InvariantCulture));
+                // The name may hold a space, as "Mouse X" does: the value is the last word.
+                Input.SetAxis(string.Join(" ", words, 1, words.Length - 2), float.Parse(words[words.Length - 1], CultureInfo.InvariantCulture));
                 return true;
             case "screen":
                 Console.Write(Screen());
