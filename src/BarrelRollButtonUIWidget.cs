@@ -1,9 +1,17 @@
-using UnityEngine;
+using UnityEngine.UI;
 
-// PLACEHOLDER (issue 6)
-public class BarrelRollButtonUIWidget : MonoBehaviour, IGameModeUIWidget
+/// <summary>
+/// Starts a barrel roll; every jet can roll, in every mode.
+/// </summary>
+public class BarrelRollButtonUIWidget : AbstractGameModeUIWidget
 {
-    public bool DontActivateOnStart;
+    protected override bool IsAvailable()
+    {
+        return true;
+    }
 
-    public void Initialize(AbstractComponentGameMode gameMode) { }
+    protected override void OnInitialize()
+    {
+        GetComponentInChildren<Button>(true).onClick.AddListener(() => gameMode.GetPlayerJetController().BarrelRoll());
+    }
 }

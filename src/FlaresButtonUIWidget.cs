@@ -1,9 +1,18 @@
-using UnityEngine;
+using UnityEngine.UI;
 
-// PLACEHOLDER (issue 6)
-public class FlaresButtonUIWidget : MonoBehaviour, IGameModeUIWidget
+/// <summary>
+/// Fires flares. Shown only in Survival, where missiles fly and the jet gets its flares collider,
+/// and only for a jet that has flares.
+/// </summary>
+public class FlaresButtonUIWidget : AbstractGameModeUIWidget
 {
-    public bool DontActivateOnStart;
+    protected override bool IsAvailable()
+    {
+        return gameMode is SurvivalGameMode && gameMode.GetPlayerJetConfig().HaveFlares();
+    }
 
-    public void Initialize(AbstractComponentGameMode gameMode) { }
+    protected override void OnInitialize()
+    {
+        GetComponentInChildren<Button>(true).onClick.AddListener(() => gameMode.GetPlayerJetController().Flares());
+    }
 }

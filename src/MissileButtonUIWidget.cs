@@ -1,9 +1,17 @@
-using UnityEngine;
+using UnityEngine.UI;
 
-// PLACEHOLDER (issue 6)
-public class MissileButtonUIWidget : MonoBehaviour, IGameModeUIWidget
+/// <summary>
+/// Launches the player's missile at an enemy. Only Survival has enemies to shoot.
+/// </summary>
+public class MissileButtonUIWidget : AbstractGameModeUIWidget
 {
-    public bool DontActivateOnStart;
+    protected override bool IsAvailable()
+    {
+        return gameMode is SurvivalGameMode;
+    }
 
-    public void Initialize(AbstractComponentGameMode gameMode) { }
+    protected override void OnInitialize()
+    {
+        GetComponentInChildren<Button>(true).onClick.AddListener(() => gameMode.GetPlayerJetController().LaunchMissile());
+    }
 }
