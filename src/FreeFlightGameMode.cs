@@ -180,7 +180,7 @@ public class FreeFlightGameMode : AbstractComponentGameMode
     }
 
     /// <summary>
-    /// Leaves the flight. Like GameOver it adds no rewards.
+    /// Only GameOver ends a free flight: leaving it is that, unpaused first.
     /// </summary>
     public override void ExitGame()
     {
@@ -188,8 +188,7 @@ public class FreeFlightGameMode : AbstractComponentGameMode
         {
             PauseOnOff();
         }
-        isPlaying = false;
-        OnGameExitEventCall();
+        GameOver();
     }
 
     public override List<Rewards> GetRewardsForGame()

@@ -176,7 +176,7 @@ public class GameTests
     }
 
     [Fact]
-    public void FreeFlightFromTheModeListCountsDownFliesAndItsGameOverGoesBackToTheHangar()
+    public void FreeFlightFromTheModeListCountsDownFliesAndLeavingItIsItsGameOverBackToTheHangar()
     {
         Play.ToHangar();
         Managers.gameplayManager.SetGameMode(GameModes.FreeFlight);
@@ -190,7 +190,9 @@ public class GameTests
         Assert.True(mode.GetPlayerJetInputController().enabled);
         Assert.True(mode.GetDistanseKmh() > 0);
 
-        mode.GameOver();
+        // Leaving through the pause menu is its GameOver.
+        Play.Run("click pauseButton", "click exitButton");
+        Assert.Equal(1, Time.timeScale);
         Assert.True(Shown("gameOverPanel"));
         Assert.False(Shown("hangarButton"));
         Play.Run("wait 1");
