@@ -32,10 +32,6 @@ public class EnemyJetController : AbstractJetController
     public bool destroyerReact = true;
 
     [SerializeField] private float despawnDelay = 3f;
-    /// <summary>
-    /// Degrees per second the nose drops once the jet is dead and out of control.
-    /// </summary>
-    [SerializeField] private float fallPitchSpeed = 20f;
 
     private float health = 100f;
     private bool isDead;
@@ -88,10 +84,9 @@ public class EnemyJetController : AbstractJetController
 
         if (isDead)
         {
-            // Out of control: no more moves across the corridor, and the nose drops.
+            // Out of control: no more moves across the corridor.
             currentHorizontalMobilitySpeed = 0f;
             currentVerticalMobilitySpeed = 0f;
-            transform.Rotate(fallPitchSpeed * Time.deltaTime, 0f, 0f);
         }
         else
         {

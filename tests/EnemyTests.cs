@@ -220,12 +220,10 @@ public class EnemyTests
         forward.OnEnemyDead += () => dead++;
         forward.OnEnemyDespawn += () => despawned++;
         forward.OnDamageTaken += () => damaged++;
-        // The gun kills it with 4 rounds of 25 and fires on at the falling wreck, which takes no more
-        // hits and goes back to the pool 3 seconds after its death.
-        float height = forward.transform.position.y;
+        // The gun kills it with 4 rounds of 25 and fires on at the wreck, which takes no more hits
+        // and goes back to the pool 3 seconds after its death.
         Fire(1);
         Play.Run("wait 1.5");
-        Assert.True(forward.transform.position.y < height - 5);
         Assert.Equal(4, damaged);
         Assert.Equal(1, dead);
         Assert.Equal(new[] { 1000 }, bonuses);
