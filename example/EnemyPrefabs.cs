@@ -26,7 +26,13 @@ public static class EnemyPrefabs
         {
             traffic.Add(Engine.Asset(() => Traffic(type.ToString(), type)));
         }
-        pursuitTarget = Engine.Asset(() => Traffic("pursuitTarget", PlaneInputController.TrajectoryType.direct));
+        pursuitTarget = Engine.Asset(() =>
+        {
+            // Flies at full throttle: PursuitGameMode gives it 90% of the player's performance.
+            var jet = Jet("pursuitTarget");
+            jet.currentDrosselPosition = 1f;
+            return jet;
+        });
         forwardAttacker = Engine.Asset(() => Attacker<EnemyForwardAttackerJetInputController>("forwardAttacker"));
         sideAttacker = Engine.Asset(() =>
         {

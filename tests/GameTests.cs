@@ -106,9 +106,9 @@ public class GameTests
         Play.ToGame("pursuitToggle");
         var mode = Mode<PursuitGameMode>();
         Until(() => Text("messageText") == "Target spotted: stay behind it!", 6);
-        Until(() => Text("bonusText") == "+500", 10);
-        Until(() => Text("distanceWarningText") == "You overtook the target! Slow down!", 20);
-        Until(() => !mode.IsPlaying(), 20);
+        Until(() => Text("bonusText") == "+500", 40);
+        Until(() => Text("distanceWarningText") == "You overtook the target! Slow down!", 60);
+        Until(() => !mode.IsPlaying(), 40);
         Assert.True(mode.GetDistanseToTargetKm() < -2);
         Assert.True(Shown("gameOverPanel"));
         Assert.False(Shown("distanceWarningText"));
@@ -252,14 +252,14 @@ public class GameTests
     [Fact]
     public void AtTheGameEndTheCoinsAreAddedOnceTheScoreIsReportedAndTheHangarShowsTheRewards()
     {
-        Play.ToGame("pursuitToggle");
-        var mode = Mode<PursuitGameMode>();
-        Until(() => !mode.IsPlaying(), 30);
+        Play.ToGame("trafficToggle");
+        var mode = Mode<OneWayFlightGameMode>();
+        Until(() => !mode.IsPlaying(), 60);
         int score = mode.GetPlayerScore(), coins = (int)(score * 0.4f);
         Assert.True(score > 0);
         Assert.Equal(coins, Managers.playerManager.GetCoins());
         Assert.Equal("Coins: " + coins, Text("gameOverCoinsText"));
-        // A second end (a crash after the distance ended the game) adds nothing.
+        // A second end adds nothing.
         mode.GameOver();
         mode.ExitGame();
         Assert.Equal(coins, Managers.playerManager.GetCoins());
