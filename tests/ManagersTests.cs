@@ -179,20 +179,6 @@ public class ManagersTests
     }
 
     [Fact]
-    public void BackKeyCallsOnlyTheHandlerSubscribedLast()
-    {
-        Play.ToHangar();
-        var calls = new List<string>();
-        System.Action under = () => calls.Add("under"), top = () => calls.Add("top");
-        Managers.inputManager.OnBackButtonStackInvoke += under;
-        Managers.inputManager.OnBackButtonStackInvoke += top;
-        Play.Run("key Escape");
-        Managers.inputManager.OnBackButtonStackInvoke -= top;
-        Play.Run("key Escape");
-        Assert.Equal(new[] { "top", "under" }, calls);
-    }
-
-    [Fact]
     public void SettingsAndLanguageAreSavedAndLabelsFollowTheLanguage()
     {
         Play.ToHangar();

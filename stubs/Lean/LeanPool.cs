@@ -54,11 +54,6 @@ namespace Lean
             return clone;
         }
 
-        public static void Despawn(Component clone, float delay = 0)
-        {
-            Despawn(clone.gameObject, delay);
-        }
-
         // With a delay, the clone goes back to the pool after that many scaled seconds.
         public static void Despawn(GameObject clone, float delay = 0)
         {

@@ -10,7 +10,6 @@ namespace UnityEngine
         public static readonly List<string> history = new List<string>();
 
         public static void Log(object message) => Write(message?.ToString() ?? "Null");
-        public static void LogWarning(object message) => Write("Warning: " + message);
         public static void LogError(object message) => Write("Error: " + message);
 
         static void Write(string line)

@@ -37,8 +37,6 @@ namespace UnityEngine
         // Setting the parent keeps the world pose, as in Unity.
         public Transform parent { get => p; set => SetParent(value, true); }
         public Transform root => p is null ? this : p.root;
-        public int childCount => children.Count;
-        public Transform GetChild(int index) => children[index];
 
         public void SetParent(Transform parent) => SetParent(parent, true);
 
@@ -69,7 +67,6 @@ namespace UnityEngine
         }
 
         public void SetAsFirstSibling() => SetSiblingIndex(0);
-        public void SetAsLastSibling() => SetSiblingIndex(int.MaxValue);
 
         // Self: the vector is in this transform's axes.
         public void Translate(Vector3 translation, Space relativeTo = Space.Self) =>

@@ -19,11 +19,6 @@ namespace UnityEngine.Advertisements
             isInitialized = true;
         }
 
-        public static bool IsReady(string placementId = null)
-        {
-            return isInitialized;
-        }
-
         public static void Show(ShowOptions options)
         {
             Show(null, options);

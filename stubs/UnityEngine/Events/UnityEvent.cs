@@ -14,7 +14,6 @@ namespace UnityEngine.Events
         [System.NonSerialized] readonly List<TAction> runtime = new List<TAction>();
 
         public void AddListener(TAction call) => runtime.Add(call);
-        public void RemoveListener(TAction call) => runtime.Remove(call);
         public void RemoveAllListeners() => runtime.Clear();
 
         // Stub-only: a listener as the inspector would wire it.
