@@ -10,11 +10,11 @@ using UnityEngine.UI;
 /// </summary>
 public static class Host
 {
-    public static void Start()
+    public static void Start(string firstScene = "Startup")
     {
         Engine.Reset();
         Scenes.Register();
-        SceneManager.LoadScene("Startup");
+        SceneManager.LoadScene(firstScene);
         Engine.Step();
     }
 
@@ -50,6 +50,15 @@ public static class Host
                 }
                 Engine.Step(() => toggle.isOn = true);
                 return true;
+            case "slide":
+                var slider = Find<Slider>(arg);
+                if (slider == null || !slider.interactable)
+                {
+                    Console.WriteLine("No active, interactable slider " + arg);
+                    return true;
+                }
+                Engine.Step(() => slider.value = float.Parse(words[2], CultureInfo.InvariantCulture));
+                return true;
             case "key":
                 Input.PressKey((KeyCode)Enum.Parse(typeof(KeyCode), arg));
                 Engine.Step();
@@ -57,6 +66,14 @@ public static class Host
             case "axis":
                 // The name may hold a space, as "Mouse X" does: the value is the last word.
                 Input.SetAxis(string.Join(" ", words, 1, words.Length - 2), float.Parse(words[words.Length - 1], CultureInfo.InvariantCulture));
+                return true;
+            case "platform":
+                Application.platform = (RuntimePlatform)Enum.Parse(typeof(RuntimePlatform), arg);
+                return true;
+            case "tilt":
+                // The device's attitude as the gyroscope reports it, from Euler angles in degrees.
+                Input.gyro.attitude = Quaternion.Euler(float.Parse(words[1], CultureInfo.InvariantCulture),
+                    float.Parse(words[2], CultureInfo.InvariantCulture), float.Parse(words[3], CultureInfo.InvariantCulture));
                 return true;
             case "screen":
                 Console.Write(Screen());

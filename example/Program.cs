@@ -3,15 +3,15 @@ using UnityEngine;
 
 public static class Program
 {
-    public static void Main()
+    public static void Main(string[] args)
     {
-        Host.Start();
+        Host.Start(args.Length > 0 ? args[0] : "Startup");
         string line;
         while (!Application.quitRequested && (line = Console.ReadLine()) != null)
         {
             if (!Host.Execute(line.Trim()))
             {
-                Console.WriteLine("Unknown command: " + line + " (wait SECONDS, click NAME, toggle NAME, key KEYCODE, axis NAME VALUE, screen)");
+                Console.WriteLine("Unknown command: " + line + " (wait SECONDS, click NAME, toggle NAME, key KEYCODE, axis NAME VALUE, slide NAME VALUE, platform NAME, tilt X Y Z, screen)");
             }
         }
     }

@@ -46,12 +46,25 @@ namespace UnityEngine.UI
 
     public class Slider : Selectable
     {
+        public class SliderEvent : UnityEvent<float> { }
+
+        public SliderEvent onValueChanged = new SliderEvent();
         [SerializeField] float min, max = 1, current;
 
         public float minValue { get => min; set { min = value; this.value = current; } }
         public float maxValue { get => max; set { max = value; this.value = current; } }
 
-        // Kept within [minValue, maxValue].
-        public float value { get => current; set => current = Mathf.Clamp(value, min, max); }
+        // Kept within [minValue, maxValue]; onValueChanged fires only when the value changes.
+        public float value
+        {
+            get => current;
+            set
+            {
+                float clamped = Mathf.Clamp(value, min, max);
+                if (clamped == current) return;
+                current = clamped;
+                onValueChanged.Invoke(current);
+            }
+        }
     }
 }
