@@ -10,9 +10,14 @@ using UnityEngine.UI;
 /// </summary>
 public static class Host
 {
-    public static void Start(string firstScene = "Startup")
+    /// <summary>
+    /// Starts the game afresh at firstScene; afterReset, if given, runs on the empty engine before
+    /// the scene loads (the program reads the saved PlayerPrefs there).
+    /// </summary>
+    public static void Start(string firstScene = "Startup", Action afterReset = null)
     {
         Engine.Reset();
+        afterReset?.Invoke();
         Scenes.Register();
         SceneManager.LoadScene(firstScene);
         Engine.Step();

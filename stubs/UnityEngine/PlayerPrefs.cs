@@ -1,5 +1,9 @@
-// Stand-in for Unity's PlayerPrefs (UnityEngine): kept in memory only.
+// Stand-in for Unity's PlayerPrefs (UnityEngine): kept in memory; the host loads and saves them in
+// one plain file, a line per key: key, type and value, tab-separated.
 using System.Collections.Generic;
+using System.Globalization;
+using System.IO;
+using System.Linq;
 
 namespace UnityEngine
 {
@@ -15,5 +19,22 @@ namespace UnityEngine
         public static string GetString(string key, string defaultValue = "") => values.TryGetValue(key, out var v) && v is string s ? s : defaultValue;
         public static bool HasKey(string key) => values.ContainsKey(key);
         public static void DeleteAll() => values.Clear();
+
+        // Stub-only: the host reads the values from path, if it exists, and writes them back to it.
+        public static void Load(string path)
+        {
+            if (!File.Exists(path)) return;
+            foreach (var parts in File.ReadAllLines(path).Select(line => line.Split('\t', 3)))
+            {
+                values[parts[0]] = parts[1] == "int" ? int.Parse(parts[2], CultureInfo.InvariantCulture)
+                    : parts[1] == "float" ? float.Parse(parts[2], CultureInfo.InvariantCulture) : (object)parts[2];
+            }
+        }
+
+        public static void Save(string path)
+        {
+            File.WriteAllLines(path, values.Select(p => p.Key + "\t" + (p.Value is int ? "int" : p.Value is float ? "float" : "string")
+                + "\t" + string.Format(CultureInfo.InvariantCulture, "{0}", p.Value)));
+        }
     }
 }
