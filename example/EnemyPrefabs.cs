@@ -61,7 +61,9 @@ public static class EnemyPrefabs
         go.AddComponent<Rigidbody>();
         var jet = go.AddComponent<EnemyJetController>();
         var animation = go.AddComponent<SimpleEnemyJetAnimation>();
+        // The model turned about y, as the player's (see FlightPrefabs).
         animation.jet = Make.Object("jet", go.transform).transform;
+        animation.jet.localEulerAngles = new Vector3(0, 180, 0);
         animation.trailMaterial = new Material();
         animation.jetBursts = new List<ParticleSystem> { Make.Add<ParticleSystem>("jetBurst", animation.jet) };
         animation.smokes = new List<ParticleSystem> { Make.Add<ParticleSystem>("smoke", go.transform, false) };

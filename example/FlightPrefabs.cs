@@ -61,7 +61,10 @@ public static class FlightPrefabs
         // The game modes enable the input when the player gets control.
         root.AddComponent<PlayerJetInputController>().enabled = false;
 
+        // The model faces back in its own file: turned about y to fly forward, as the animation
+        // (inverse = false) expects.
         var model = Make.Object("jet", root.transform);
+        model.transform.localEulerAngles = new Vector3(0, 180, 0);
         var animation = root.AddComponent<SimplePlayerJetAnimation>();
         animation.jet = model.transform;
         animation.trailMaterial = new Material();

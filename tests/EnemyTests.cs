@@ -162,6 +162,8 @@ public class EnemyTests
         Play.Run("wait 0.5");
         Assert.True(GeometryUtils.Angle360ToSigned180(model.eulerAngles.z) > 0);
         Assert.True(GeometryUtils.Angle360ToSigned180(model.eulerAngles.x) < 0);
+        Assert.True(Vector3.Dot(model.right, forward.transform.right) * model.right.y < 0);
+        Assert.True(Vector3.Dot(model.forward, forward.transform.forward) * model.forward.y < 0);
         Assert.False(smoke.gameObject.activeSelf);
 
         // In the lane it levels out; one round of the gun (25) makes it smoke.

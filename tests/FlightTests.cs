@@ -109,6 +109,7 @@ public class FlightTests
         Assert.Equal(Aerobatics.Loop, jet.curAerobatic.aerobatic);
         var camera = Object.FindObjectOfType<PlayerJetCamera>().mainCamera.transform;
         Assert.Equal(-25, Signed(camera.localEulerAngles.x), 0.01);
+        Assert.True(model.position.y > jet.transform.position.y);
         Play.Run("wait 2.1");
         Assert.Null(jet.curAerobatic);
         Assert.Equal(new[] { Aerobatics.BarrelRoll, Aerobatics.Loop }, ended);
@@ -189,6 +190,9 @@ public class FlightTests
         Play.Run("axis Horizontal 1", "axis Vertical 1", "wait 0.5");
         Assert.Equal(animation.maxRoll, Signed(animation.jet.eulerAngles.z), 0.01);
         Assert.Equal(animation.maxTangage, Signed(animation.jet.eulerAngles.x), 0.01);
+        // The right wing (the model's side toward the jet's right) goes down, the nose up.
+        Assert.True(Vector3.Dot(animation.jet.right, jet.transform.right) * animation.jet.right.y < 0);
+        Assert.True(Vector3.Dot(animation.jet.forward, jet.transform.forward) * animation.jet.forward.y > 0);
         Play.Run("axis Horizontal 0", "axis Vertical 0", "wait 0.5");
         Assert.Equal(0, Signed(animation.jet.eulerAngles.z), 0.01);
         Assert.Equal(0, Signed(animation.jet.eulerAngles.x), 0.01);
