@@ -14,6 +14,7 @@ public static class Scenes
         GamePrefabs.Create();
         Engine.RegisterScene("Startup", StartupScene.Build);
         Engine.RegisterScene("Hangar", HangarScene.Build);
+        Engine.RegisterScene("Dev", DevScene.Build);
         foreach (var map in Maps)
         {
             Engine.RegisterScene(map, MapScene.Build);

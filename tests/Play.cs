@@ -39,15 +39,4 @@ public static class Play
             Assert.True(Host.Execute(line), line);
         }
     }
-
-    /// <summary>
-    /// A scene of its own, for a component that no scene of the game holds.
-    /// </summary>
-    public static void Scene(System.Action build)
-    {
-        Engine.Reset();
-        Engine.RegisterScene("Test", build);
-        SceneManager.LoadScene("Test");
-        Engine.Step();
-    }
 }
