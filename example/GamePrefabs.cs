@@ -55,9 +55,9 @@ public static class GamePrefabs
     }
 
     /// <summary>
-    /// The game screen: the readouts and popups, the pause button and panel, the game-over panel,
-    /// the tutorial panel and the five widgets beside it (the panel lifts a widget onto itself during
-    /// its step and gives it back to its own parent).
+    /// The game screen: the readouts and popups, the throttle, the pause button and panel, the
+    /// game-over panel, the tutorial panel and the five widgets beside it (the panel lifts a widget
+    /// onto itself during its step and gives it back to its own parent).
     /// </summary>
     private static AbstractGameUIController MakeGameUI()
     {
@@ -67,6 +67,7 @@ public static class GamePrefabs
         {
             Make.Set(ui, text, Make.Text(text, root));
         }
+        Make.Set(ui, "throttleSlider", Make.Slider("throttleSlider", root));
         Make.Set(ui, "pauseButton", Make.Button("pauseButton", root));
         var pausePanel = Make.Object("pausePanel", root, false);
         Localized(Make.Text("pauseTitle", pausePanel.transform), "Pause");

@@ -5,8 +5,9 @@ using UnityEngine.UI;
 
 /// <summary>
 /// The game screen over a map: what the running mode raises (countdown, score, time, distance,
-/// bonus popups, messages, special events, Pursuit's distance warnings), pause, resume and exit,
-/// the game-over screen and the way back to the Hangar. It initializes every widget under it.
+/// bonus popups, messages, special events, Pursuit's distance warnings), the throttle, pause,
+/// resume and exit, the game-over screen and the way back to the Hangar. It initializes every
+/// widget under it.
 /// </summary>
 public class GameUIController : AbstractGameUIController
 {
@@ -18,6 +19,7 @@ public class GameUIController : AbstractGameUIController
     [SerializeField] private Text messageText;
     [SerializeField] private Text specialMessageText;
     [SerializeField] private Text distanceWarningText;
+    [SerializeField] private Slider throttleSlider;
     [SerializeField] private Button pauseButton;
     [SerializeField] private GameObject pausePanel;
     [SerializeField] private Button resumeButton;
@@ -63,6 +65,7 @@ public class GameUIController : AbstractGameUIController
         }
         if (Managers.inputManager != null) Managers.inputManager.OnBackButtonStackInvoke += OnBackButton;
 
+        throttleSlider.onValueChanged.AddListener(value => gameMode.GetPlayerJetController().currentDrosselPosition = value);
         pauseButton.onClick.AddListener(OnPauseButton);
         resumeButton.onClick.AddListener(OnPauseButton);
         exitButton.onClick.AddListener(() =>
@@ -80,6 +83,7 @@ public class GameUIController : AbstractGameUIController
         {
             text.gameObject.SetActive(false);
         }
+        throttleSlider.gameObject.SetActive(false);
         pausePanel.SetActive(false);
         gameOverPanel.SetActive(false);
 
@@ -148,6 +152,9 @@ public class GameUIController : AbstractGameUIController
     private void OnGameStarted()
     {
         gameStarted = true;
+        // The throttle shows with control, at full (the slider starts at 0, as the jet's throttle).
+        throttleSlider.gameObject.SetActive(true);
+        throttleSlider.value = 1;
         Popup(countdownText, Localized("GO!"));
     }
 
@@ -231,9 +238,10 @@ public class GameUIController : AbstractGameUIController
     private void OnGameOver()
     {
         pauseButton.gameObject.SetActive(false);
+        throttleSlider.gameObject.SetActive(false);
         pausePanel.SetActive(false);
         distanceWarningText.gameObject.SetActive(false);
-        // The readouts as the game ended (a Survival kill may still add to the score afterwards).
+        // The readouts as the game ended.
         ShowReadouts();
         gameOverScoreText.text = Localized("Score") + ": " + gameMode.GetPlayerScore();
         gameOverCoinsText.text = Localized("Coins") + ": " + gameMode.GetRewardsForGame().Sum(x => x.coins);

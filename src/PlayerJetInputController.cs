@@ -28,7 +28,7 @@ public class PlayerJetInputController : MonoBehaviour
     }
 
     /// <summary>
-    /// Control begins: the input chosen by platform and settings, and full throttle.
+    /// Control begins: the input chosen by platform and settings (the game UI's throttle goes to full).
     /// </summary>
     void OnEnable()
     {
@@ -44,7 +44,6 @@ public class PlayerJetInputController : MonoBehaviour
             input = gyroscope ? (AbstractSimpleVirtualInput)new StandaloneSimpleMouseVirtualInput() : new StandaloneSimpleVirtualInput();
             useTilt = false;
         }
-        jet.currentDrosselPosition = 1;
     }
 
     void OnDisable()
