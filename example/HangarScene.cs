@@ -47,7 +47,7 @@ public static class HangarScene
             "vkShareButton", "twitterShareButton", "facebookShareButton", "exitButton");
 
         var modeSelectionPanel = Make.Add<ModeSelectionPanel>("modeSelectionPanel", canvas, false);
-        Group(modeSelectionPanel, "modeToggleGroup", "trafficToggle", "airRingsToggle", "pursuitToggle", "survivalToggle");
+        Group(modeSelectionPanel, "modeToggleGroup", "trafficToggle", "airRingsToggle", "pursuitToggle", "survivalToggle", "freeFlightToggle");
         Group(modeSelectionPanel, "mapToggleGroup", "desertToggle", "winterToggle", "oceanToggle", "forestToggle", "nightBeachToggle");
         Set(modeSelectionPanel, "startButton", "backButton");
 
@@ -78,7 +78,7 @@ public static class HangarScene
         ui.prevJetButton = Make.Button("prevJetButton", canvas);
         ui.nextJetButton = Make.Button("nextJetButton", canvas);
         ui.startGameButton = Make.Button("startGameButton", canvas);
-        ui.buyJetButton = Make.Add<Button>("buyJetButton", canvas, false); // the shown jet at load is owned
+        ui.buyJetButton = Make.Button("buyJetButton", canvas);
         ui.jetPrice = Make.Text("jetPrice", ui.buyJetButton.transform);
         ui.backButton = Make.Button("backButton", canvas);
         ui.rewardAdvButton = Make.Button("rewardAdvButton", canvas);

@@ -125,6 +125,7 @@ public class HangarUIController : MonoBehaviour
         UpdateJetInfo(hangar.selectedJet, hangar.currentJetConfig);
         UpdatePlayButton();
         UpdateSwitchButtons();
+        UpdateBuyButton();
 
         // After a match the rewards panel replaces the main menu; its coin total is the sum over
         // all rewards of the last game, 0 when there were none.

@@ -12,6 +12,7 @@ public class ModeSelectionPanel : MonoBehaviour
     [SerializeField] Toggle airRingsToggle;
     [SerializeField] Toggle pursuitToggle;
     [SerializeField] Toggle survivalToggle;
+    [SerializeField] Toggle freeFlightToggle;
     [SerializeField] Toggle desertToggle;
     [SerializeField] Toggle winterToggle;
     [SerializeField] Toggle oceanToggle;
@@ -64,6 +65,16 @@ public class ModeSelectionPanel : MonoBehaviour
             }
 
         });
+        freeFlightToggle.onValueChanged.RemoveAllListeners();
+        freeFlightToggle.onValueChanged.AddListener(delegate (bool value)
+        {
+            if (value)
+            {
+                Managers.audioManager.PlayClickSound();
+                Managers.gameplayManager.SetGameMode(GameModes.FreeFlight);
+            }
+
+        });
 
         // Cleared after wiring; changes to off reach the listeners but do nothing, so Awake
         // selects no mode.
@@ -71,6 +82,7 @@ public class ModeSelectionPanel : MonoBehaviour
         airRingsToggle.isOn = false;
         pursuitToggle.isOn = false;
         survivalToggle.isOn = false;
+        freeFlightToggle.isOn = false;
 
         desertToggle.onValueChanged.RemoveAllListeners();
         desertToggle.onValueChanged.AddListener(delegate (bool value)

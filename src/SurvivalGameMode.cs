@@ -529,12 +529,11 @@ public class SurvivalGameMode : AbstractComponentGameMode
             {
                 if (targetPlaneController.LoosedControl)
                     enemies.Remove(targetPlaneController.gameObject);
-                score += targetPlaneController.LoosedControl ? scoreForKillWithMachineGun : scoreForKill;
 
-                // Score is added even after the player dies. Only the bonus popup and message are
-                // held back.
+                // Score, bonus popup and message only while the player lives.
                 if (!GetPlayerJetController().IsDead)
                 {
+                    score += targetPlaneController.LoosedControl ? scoreForKillWithMachineGun : scoreForKill;
                     OnBonusScoreReceivedEventCall(targetPlaneController.LoosedControl ? scoreForKillWithMachineGun : scoreForKill);
                     int i = UnityEngine.Random.Range(0, killMessages.Count);
                     OnSpecialMessageReceivedEventCall(targetPlaneController.LoosedControl ? GameModeSpecialEvents.playerAttack : GameModeSpecialEvents.enemyDestroyed);
@@ -617,6 +616,7 @@ public class SurvivalGameMode : AbstractComponentGameMode
             targetPlaneController.OnEnemyDead += () =>
             {
                 enemies.Remove(targetPlaneController.gameObject);
+                if (GetPlayerJetController().IsDead) return;
                 score += scoreForKill;
                 OnBonusScoreReceivedEventCall(scoreForKill);
                 int i = UnityEngine.Random.Range(0, killMessages.Count);
@@ -679,6 +679,7 @@ public class SurvivalGameMode : AbstractComponentGameMode
             targetPlaneController.OnEnemyDead += () =>
             {
                 enemies.Remove(targetPlaneController.gameObject);
+                if (GetPlayerJetController().IsDead) return;
                 score += scoreForKill;
                 OnBonusScoreReceivedEventCall(scoreForKill);
                 int i = UnityEngine.Random.Range(0, killMessages.Count);

@@ -7,8 +7,8 @@ using Xunit;
 using Object = UnityEngine.Object;
 
 /// <summary>
-/// Jobs 15-22: each mode played from the hangar's mode selection (free flight from the gameplay
-/// manager's list) to its end and back to the Hangar, through the game UI and its widgets.
+/// Jobs 15-22: each mode played from the hangar's mode selection to its end and back to the Hangar,
+/// through the game UI and its widgets.
 /// </summary>
 public class GameTests
 {
@@ -116,6 +116,25 @@ public class GameTests
     }
 
     [Fact]
+    public void PursuitThrottledBackFallsBehindIsWarnedAndEndsTooFarFromTheTarget()
+    {
+        Play.ToGame("pursuitToggle");
+        var mode = Mode<PursuitGameMode>();
+        var jet = mode.GetPlayerJetController();
+        Assert.Equal(1, jet.currentDrosselPosition);
+        Until(() => Text("messageText") == "Target spotted: stay behind it!", 6);
+        Play.Run("slide throttleSlider 0");
+        Assert.Equal(0, jet.currentDrosselPosition);
+        Until(() => Text("bonusText") == "+100", 60);
+        Until(() => Text("distanceWarningText") == "The target is getting away! Speed up!", 60);
+        Until(() => !mode.IsPlaying(), 40);
+        Assert.True(mode.GetDistanseToTargetKm() > 8);
+        Assert.True(Shown("gameOverPanel"));
+        Assert.False(Shown("throttleSlider"));
+        Assert.Empty(Engine.errors);
+    }
+
+    [Fact]
     public void SurvivalTeachesMissileRadarAndRollOneStepAtATimeAsTheAttackersCome()
     {
         Play.ToGame("survivalToggle");
@@ -142,6 +161,11 @@ public class GameTests
 
         Until(() => !mode.IsPlaying(), 120);
         Assert.True(Shown("gameOverPanel"));
+        // Kills after the player's death add nothing: the Hangar shows the coins paid.
+        int coins = Managers.playerManager.GetCoins();
+        foreach (var enemy in Object.FindObjectsOfType<EnemyJetController>()) enemy.Health = 0;
+        Play.Run("wait 0.5", "click hangarButton", "wait 1");
+        Assert.Contains("Text coinsText: +" + coins.ToString("N0"), Host.Screen());
         Assert.Empty(Engine.errors);
     }
 
@@ -179,16 +203,16 @@ public class GameTests
     public void FreeFlightFromTheModeListCountsDownFliesAndLeavingItIsItsGameOverBackToTheHangar()
     {
         Play.ToHangar();
-        Managers.gameplayManager.SetGameMode(GameModes.FreeFlight);
-        Managers.gameplayManager.SetGameEnvironment("NightGameScene");
-        Managers.gameplayManager.StartGame();
-        Play.Run("wait 2.5");
+        Play.Run("click startGameButton", "toggle freeFlightToggle", "toggle nightBeachToggle", "click startButton", "wait 2.5");
         Assert.Equal("NightGameScene", Scene());
         Assert.Equal("2", Text("countdownText"));
         Play.Run("wait 4.5");
         var mode = Mode<FreeFlightGameMode>();
         Assert.True(mode.GetPlayerJetInputController().enabled);
-        Assert.True(mode.GetDistanseKmh() > 0);
+        var jet = mode.GetPlayerJetController().transform;
+        var start = jet.position;
+        Play.Run("axis Horizontal 1", "wait 1");
+        Assert.True(jet.position.x > start.x + 5 && jet.position.z > start.z + 50);
 
         // Leaving through the pause menu is its GameOver.
         Play.Run("click pauseButton", "click exitButton");
