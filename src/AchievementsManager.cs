@@ -29,7 +29,7 @@ public class AchievementsManager : AbstractComponentManager {
             });
 
             _currentState = ManagerStates.Ready;
-            Debug.Log("Gameplay manager is ready.");
+            Debug.Log("Achievements manager is ready.");
             if(callback != null) callback();
         }
     }

@@ -37,7 +37,7 @@ public class AdvManager : AbstractComponentManager {
             }
 
             _currentState = ManagerStates.Ready;
-            Debug.Log("Settings manager is ready.");
+            Debug.Log("Adv manager is ready.");
             if(callback != null) callback();
         }
     }

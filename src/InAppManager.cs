@@ -3,7 +3,7 @@ using UnityEngine;
 using UnityEngine.Purchasing;
 
 /// <summary>
-/// Coin packs sold through the in-app store. Only a paid purchase adds the pack's coins.
+/// Coin packs sold through the in-app store. Only a paid purchase adds the pack's coins, and it switches ads off.
 /// </summary>
 public class InAppManager : AbstractComponentManager, IStoreListener
 {
@@ -67,6 +67,7 @@ public class InAppManager : AbstractComponentManager, IStoreListener
     {
         int coins = Array.Find(coinPacks, x => ProductId(x) == args.purchasedProduct.definition.id);
         Managers.playerManager.AddCoins(coins);
+        Managers.advManager.DisableAds();
         OnBuyCoins(coins);
         return PurchaseProcessingResult.Complete;
     }

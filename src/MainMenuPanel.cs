@@ -91,6 +91,7 @@ public class MainMenuPanel : MonoBehaviour
 
     private void Quit()
     {
+        Application.Quit();
     }
 
     private void OnEnable()

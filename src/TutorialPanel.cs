@@ -52,7 +52,7 @@ public class TutorialPanel : MonoBehaviour, IGameModeUIWidget
         // GetType must match exactly, so a subclass of SurvivalGameMode is rejected too.
         if (gameMode == null || gameMode.GetType() != typeof(SurvivalGameMode))
         {
-            Debug.Log("This widget can't been initialized without PursuitGameMode instance.");
+            Debug.Log("This widget can't been initialized without SurvivalGameMode instance.");
             gameObject.SetActive(false);
             return;
         }

@@ -211,7 +211,7 @@ public class HangarTests
     }
 
     [Fact]
-    public void BackKeyClosesThePanelOnTopElseShowsTheMenu()
+    public void BackKeyClosesThePanelOnTopElseShowsTheMenuWhichItQuits()
     {
         Play.ToHangar();
         Play.Run("click settingsButton", "key Escape");
@@ -223,6 +223,9 @@ public class HangarTests
         Assert.False(Shown("mainMenuPanel"));
         Play.Run("key Escape");
         Assert.True(Shown("mainMenuPanel"));
+        Assert.False(Application.quitRequested);
+        Play.Run("key Escape");
+        Assert.True(Application.quitRequested);
     }
 
     [Fact]

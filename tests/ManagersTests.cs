@@ -33,8 +33,7 @@ public class ManagersTests
         Assert.True(loadingShown);
         Assert.False(loading.gameObject.activeSelf);
         Assert.NotNull(Object.FindObjectOfType<Managers>());
-        // AdvManager and AchievementsManager log another manager's name (first commit).
-        var names = new[] { "Audio", "Settings", "Localization", "Player", "GameScenes", "Gameplay", "GameInstances", "Purchases", "InApp", "Settings", "Gameplay", "Input" };
+        var names = new[] { "Audio", "Settings", "Localization", "Player", "GameScenes", "Gameplay", "GameInstances", "Purchases", "InApp", "Adv", "Achievements", "Input" };
         Assert.Equal(names.Select(n => n + " manager is ready."), Debug.history.Where(l => l.EndsWith("manager is ready.")));
         Assert.Empty(Engine.errors);
     }
@@ -122,7 +121,7 @@ public class ManagersTests
     }
 
     [Fact]
-    public void ShopAddsCoinsOnlyForAPaidPack()
+    public void ShopAddsCoinsAndSwitchesAdsOffOnlyForAPaidPack()
     {
         Play.ToHangar();
         int bought = 0;
@@ -133,6 +132,7 @@ public class ManagersTests
         Assert.Equal(0, Managers.playerManager.GetCoins());
         Assert.Equal(0, bought);
         Assert.StartsWith("Purchase of coins_" + pack + " failed", Debug.history.Last());
+        Assert.False(Managers.advManager.isAdvDisabled);
 
         UnityPurchasing.paidByTest = true;
         try
@@ -145,6 +145,7 @@ public class ManagersTests
         }
         Assert.Equal(pack, Managers.playerManager.GetCoins());
         Assert.Equal(pack, bought);
+        Assert.True(Fresh<AdvManager>().isAdvDisabled);
     }
 
     [Fact]
@@ -164,7 +165,6 @@ public class ManagersTests
         adv.ShowInterstitial();
         adv.ShowInterstitial();
         Assert.Equal(shown, Debug.history.Count(l => l.StartsWith("Interstitial ad shown")));
-        Assert.True(Fresh<AdvManager>().isAdvDisabled);
     }
 
     [Fact]
