@@ -54,7 +54,7 @@ public static class StartupScene
         Make.Set(loadingBar, "managers", managers);
 
         var loadingScreen = Make.Add<LoadingScreen>("loadingScreen");
-        Make.Text("loadingText", loadingScreen.transform, "Loading...");
+        Make.Set(Make.Add<LocalizedText>("loadingText", loadingScreen.transform), "key", "Loading...");
 
         Make.Add<AdMobController>("AdMobController");
     }

@@ -562,6 +562,7 @@ public class OneWayFlightGameMode : AbstractComponentGameMode
             ej.currentSpeed = 80f;
             ej.StopHorMove();
             ej.StopVertMove();
+            if (ebai != null) ebai.SetTarget(GetPlayerJetController());
 
         }
 

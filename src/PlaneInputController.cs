@@ -95,6 +95,7 @@ public class PlaneInputController : MonoBehaviour
     {
         this.target = target;
         player = target.transform;
+        directSpeedControl = false;
     }
 
     IEnumerator FollowPositionCoroutine()

@@ -181,7 +181,7 @@ public class PlayerMissile : MonoBehaviour
     void OnSpawn()
     {
         GetComponent<CapsuleCollider>().enabled = true;
-        GetComponent<MeshRenderer>().enabled = false;
+        GetComponent<MeshRenderer>().enabled = true;
         if(explosion != null)
         {
             explosion.SetActive(false);

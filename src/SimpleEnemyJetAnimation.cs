@@ -75,6 +75,7 @@ public class SimpleEnemyJetAnimation : MonoBehaviour
             RollAnimation();
             TangageAnimation();
             UpdateJetBursts();
+            UpdateTrails();
         }
     }
 

@@ -124,9 +124,9 @@ public class EnemyTests
             }
             else
             {
-                // Slower than the player along the corridor, keeping their lane.
+                // Slower than the player along the corridor; all but follow planes keep their lane.
                 Assert.Equal(Player.anchorPoint, plane.anchorPoint);
-                Assert.Equal(before[plane].Item2, Aside(plane), 1);
+                if (plane.type != PlaneInputController.TrajectoryType.follow) Assert.Equal(before[plane].Item2, Aside(plane), 1);
                 Assert.True(plane.currentSpeed < Player.currentSpeed);
             }
             if (plane.type == PlaneInputController.TrajectoryType.levelFlight)
@@ -134,6 +134,12 @@ public class EnemyTests
                 Assert.True(plane.transform.position.y >= 16);
             }
         }
+        // Follow planes take the jet's aim within a second.
+        Play.Run("axis Horizontal 1", "wait 1");
+        var follow = planes.Where(e => e.gameObject.activeSelf && e.type == PlaneInputController.TrajectoryType.follow).ToArray();
+        Assert.NotEmpty(follow);
+        Assert.All(follow, plane => Assert.Equal(1, plane.currentHorizontalTargetPosition));
+        Play.Run("axis Horizontal 0");
 
         Survival();
         // The forward attacker overtakes and settles ahead in the player's lane.
