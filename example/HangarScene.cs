@@ -41,7 +41,8 @@ public static class HangarScene
             "ruLocalButton", "enLocalButton", "frLocalButton", "jpLocalButton", "krLocalButton", "cnLocalButton",
             "esLocalButton", "itLocalButton", "ptLocalButton", "deLocalButton", "backButton");
 
-        var mainMenuPanel = Make.Add<MainMenuPanel>("mainMenuPanel", canvas);
+        // Shown by the hangar's Start after it takes the back key, so the menu on top answers it.
+        var mainMenuPanel = Make.Add<MainMenuPanel>("mainMenuPanel", canvas, false);
         Make.Set(mainMenuPanel, "settingsScreen", settingsScreen);
         Set(mainMenuPanel, "playButton", "settingsButton", "rateAppButton", "leaderBoardButton",
             "vkShareButton", "twitterShareButton", "facebookShareButton", "exitButton");

@@ -214,6 +214,10 @@ public class HangarTests
     public void BackKeyClosesThePanelOnTopElseShowsTheMenuWhichItQuits()
     {
         Play.ToHangar();
+        Play.Run("key Escape");
+        Assert.True(Application.quitRequested);
+
+        Play.ToHangar();
         Play.Run("click settingsButton", "key Escape");
         Assert.False(Shown("settingsScreen"));
         Assert.True(Shown("mainMenuPanel"));
@@ -224,8 +228,6 @@ public class HangarTests
         Play.Run("key Escape");
         Assert.True(Shown("mainMenuPanel"));
         Assert.False(Application.quitRequested);
-        Play.Run("key Escape");
-        Assert.True(Application.quitRequested);
     }
 
     [Fact]
