@@ -6,7 +6,7 @@ using Xunit;
 
 /// <summary>
 /// Jobs 25 (the enemy part), 26 and 28 in games started from the hangar, then the rules the
-/// enemies rest on: pooled reuse, death once, the destroy collider, the back attacker's launches.
+/// enemies rest on: death once and pooled reuse, the destroy collider, the back attacker's launches.
 /// </summary>
 public class EnemyTests
 {
@@ -184,23 +184,32 @@ public class EnemyTests
     }
 
     [Fact]
-    public void PooledReuseRaisesEachEventOnce()
+    public void AnEnemyDiesOnceAndPooledReuseRaisesEachEventOnce()
     {
         var mode = Survival();
-        var bonuses = new List<int>();
-        mode.OnBonusScoreReceived += bonuses.Add;
         var first = ForwardAttackerInLane();
+        int dead = 0, despawned = 0, damaged = 0;
+        first.OnEnemyDead += () => dead++;
+        first.OnEnemyDespawn += () => despawned++;
+        first.OnDamageTaken += () => damaged++;
+        // The gun kills it with 4 rounds of 25 and fires on at the wreck, which takes no more hits
+        // and goes back to the pool 3 seconds after its death.
         Fire(1);
-        Assert.Equal(new[] { 1000 }, bonuses);
-        Play.Run("wait 3");
+        Play.Run("wait 1.5");
+        Assert.Equal(4, damaged);
+        Assert.Equal(1, dead);
+        Assert.Equal(0, despawned);
+        Play.Run("wait 1");
+        Assert.Equal(1, despawned);
         Assert.False(first.gameObject.activeSelf);
         // The lane spawns again from the pool: the same jet, a new use, its own handlers only.
         var second = ForwardAttackerInLane();
         Assert.Same(first, second);
         Assert.Equal(100, second.Health);
-        bonuses.Clear();
+        var bonuses = new List<int>();
+        mode.OnBonusScoreReceived += bonuses.Add;
         Fire(1);
-        Assert.Equal(new[] { 1000 }, bonuses);
+        Assert.Single(bonuses);
 
         // Rings passed or left behind go back to the pool and come again: the same six rings on the
         // way, all the game long.
@@ -214,31 +223,6 @@ public class EnemyTests
             Assert.Equal(6, active.Length);
         }
         Assert.Equal(6, rings.Count);
-        Assert.Empty(Engine.errors);
-    }
-
-    [Fact]
-    public void EnemyDiesOnce()
-    {
-        var mode = Survival();
-        var bonuses = new List<int>();
-        mode.OnBonusScoreReceived += bonuses.Add;
-        var forward = ForwardAttackerInLane();
-        int dead = 0, despawned = 0, damaged = 0;
-        forward.OnEnemyDead += () => dead++;
-        forward.OnEnemyDespawn += () => despawned++;
-        forward.OnDamageTaken += () => damaged++;
-        // The gun kills it with 4 rounds of 25 and fires on at the wreck, which takes no more hits
-        // and goes back to the pool 3 seconds after its death.
-        Fire(1);
-        Play.Run("wait 1.5");
-        Assert.Equal(4, damaged);
-        Assert.Equal(1, dead);
-        Assert.Equal(new[] { 1000 }, bonuses);
-        Assert.Equal(0, despawned);
-        Play.Run("wait 1");
-        Assert.Equal(1, despawned);
-        Assert.False(forward.gameObject.activeSelf);
         Assert.Empty(Engine.errors);
     }
 

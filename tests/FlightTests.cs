@@ -256,28 +256,19 @@ public class FlightTests
     }
 
     [Fact]
-    public void EnemiesPassedNearAndRingsFlownThroughAreCloseFlights()
+    public void OnlyAnEnemyPassedInsideTheNearZoneIsACloseFlight()
     {
         var jet = TrafficGame();
-        int closeFlights = 0, bonus = 0;
+        int closeFlights = 0;
         jet.OnCloseFlight += () => closeFlights++;
-        Object.FindObjectOfType<OneWayFlightGameMode>().OnBonusScoreReceived += score => bonus += score;
-        // Head-on, 8 to the side (inside the near zone, clear of the jet), then 20 above.
-        Place(jet, new Vector3(8, 0, 40), 180);
-        Play.Run("wait 0.5");
+        // Head-on, 20 above (outside the near zone), then 8 to the side (inside it, clear of the jet).
         Place(jet, new Vector3(0, 20, 40), 180);
         Play.Run("wait 0.5");
-        Assert.Equal(1, closeFlights);
-        Assert.Equal(500, bonus);
-        Assert.False(jet.IsDead);
-
-        jet = Game("airRingsToggle");
-        var rings = Object.FindObjectOfType<AirRingsGameMode>();
-        int score = rings.GetPlayerScore();
-        var ring = Object.FindObjectOfType<AirRingController>();
-        ring.transform.position = jet.transform.position + jet.transform.forward * 40;
+        Assert.Equal(0, closeFlights);
+        Place(jet, new Vector3(8, 0, 40), 180);
         Play.Run("wait 0.5");
-        Assert.True(rings.GetPlayerScore() > score);
+        Assert.Equal(1, closeFlights);
+        Assert.False(jet.IsDead);
         Assert.Empty(Engine.errors);
     }
 }

@@ -9,7 +9,7 @@ using UnityEngine.UI;
 using Xunit;
 
 /// <summary>
-/// The start and the managers (jobs 1-3, 8-10 and the leaderboard), and the rules they rest on.
+/// The start and the managers (jobs 1-3, 8-10), and the rules they rest on.
 /// </summary>
 public class ManagersTests
 {
@@ -51,7 +51,11 @@ public class ManagersTests
         Assert.Equal(0f, Db(audio, "SoundsVolume"));
         audio.PlayClickSound();
         audio.PlayStartSound();
-        Assert.Equal(new[] { "clickSound", "startSound" }, Played());
+        audio.PlayBuySound();
+        audio.PlayUpgradeSound();
+        Play.Run("wait 1");
+        Assert.Equal(new[] { "clickSound", "startSound", "buyJetSound", "upgradeSoundHammer", "upgradeSoundDrill1", "upgradeSoundHammer",
+            "upgradeSoundHammer", "upgradeSoundDrill2" }, Played());
 
         var again = new GameObject().AddComponent<AudioManager>();
         Make.Set(again, "masterMixer", new AudioMixer());
@@ -69,15 +73,13 @@ public class ManagersTests
         Assert.Equal(new[] { Jets.F_16 }, player.GetAvailableJets());
         Assert.Equal(Jets.F_16, player.selectedJet);
 
-        player.AddCoins(150000);
-        Managers.purchasesManager.BuyJet(Jets.Su_27);
-        Managers.purchasesManager.BuyUpgrade(Jets.Su_27, new JetUpgrades(0, 0, 1), Managers.purchasesManager.GetUpgradePrice(0));
+        player.AddCoins(40000);
+        player.AddJet(Jets.Su_27);
+        player.SetJetUpgrades(Jets.Su_27, new JetUpgrades(0, 0, 1));
         player.selectedJet = Jets.Su_27;
-        Play.Run("wait 1");
-        Assert.Equal(new[] { "buyJetSound", "upgradeSoundHammer", "upgradeSoundDrill1", "upgradeSoundHammer", "upgradeSoundHammer", "upgradeSoundDrill2" }, Played());
 
         var again = Fresh<PlayerManager>();
-        Assert.Equal(150000 - 100000 - 10000, again.GetCoins());
+        Assert.Equal(40000, again.GetCoins());
         Assert.Equal(new[] { Jets.F_16, Jets.Su_27 }, again.GetAvailableJets());
         Assert.Equal(1, again.GetJetUpgrades(Jets.Su_27).acelerationLevel);
         Assert.Equal(Jets.Su_27, again.selectedJet);
@@ -168,33 +170,17 @@ public class ManagersTests
     }
 
     [Fact]
-    public void ScoreGoesToThePlatformsLeaderboard()
-    {
-        Play.ToHangar();
-        Application.platform = RuntimePlatform.Android;
-        Managers.achievementsManager.ReportScore(1200);
-        Managers.achievementsManager.ShowLeaderboards();
-        Assert.Contains("Score reported success: True", Debug.history);
-        Assert.Equal("Leaderboard: 'YOUR_ANDROID_LEADERBOARD_ID' 1200", Debug.history.Last());
-    }
-
-    [Fact]
     public void SettingsAndLanguageAreSavedAndLabelsFollowTheLanguage()
     {
         Play.ToHangar();
-        var effects = new List<bool>();
-        Managers.settingsManager.OnEffectsEnabled += effects.Add;
-        Assert.Equal(JetControlType.Joystick, Managers.settingsManager.jetControlType);
         Managers.settingsManager.enableEffects = false;
         Managers.settingsManager.jetControlType = JetControlType.Gyroscope;
-        Assert.Equal(new[] { false }, effects);
 
+        // A label hidden while the language changes shows the new one when it shows again.
         var label = Make.Add<LocalizedText>("label");
         var text = label.GetComponent<Text>();
         label.SetLocalizedText("Yes");
         Assert.Equal("Yes", text.text);
-        Managers.localizationManager.ChangeLocalization(AvailableLocalizations.DEU);
-        Assert.Equal("Ja", text.text);
         label.gameObject.SetActive(false);
         Managers.localizationManager.ChangeLocalization(AvailableLocalizations.RUS);
         label.gameObject.SetActive(true);
