@@ -89,7 +89,7 @@ public class EnemyMissile : MonoBehaviour
                 }
             }
 
-            transform.Translate(transform.forward * currentSpeed * Time.deltaTime);
+            transform.Translate(transform.forward * currentSpeed * Time.deltaTime, Space.World);
 
             if (!loseControl)
             {

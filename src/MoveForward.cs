@@ -15,7 +15,7 @@ public class MoveForward : MonoBehaviour {
 		
         if(Input.GetKey(KeyCode.W))
         {
-            transform.Translate(this.transform.forward * Time.deltaTime * 100);
+            transform.Translate(this.transform.forward * Time.deltaTime * 100, Space.World);
         }
 
 	}

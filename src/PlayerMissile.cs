@@ -86,7 +86,7 @@ public class PlayerMissile : MonoBehaviour
         }
 
         //летим вперед
-        this.transform.Translate(transform.forward * currentSpeed * Time.deltaTime);
+        this.transform.Translate(transform.forward * currentSpeed * Time.deltaTime, Space.World);
 
         //поворачиваемся на цель
         Vector3 targetDir = target.gameObject.transform.position - transform.position;

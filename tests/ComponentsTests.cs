@@ -41,9 +41,10 @@ public class ComponentsTests
         Assert.Contains("tight: (1.0, 0.0, -0.2)", GUI.labels);
 
         var mover = Host.Find<Transform>("moveForward");
+        mover.rotation = Quaternion.Euler(0, 90, 0);
         Play.Run("key W", "wait 1");
-        // 100 a second for the one frame that W was down.
-        Assert.Equal(100f / 60, mover.position.z, 0.001f);
+        // 100 a second along its own forward for the one frame that W was down.
+        Assert.Equal(100f / 60, mover.position.x, 0.001f);
     }
 
     [Fact]

@@ -63,6 +63,18 @@ public class FlightTests
         return enemy;
     }
 
+    /// <summary>
+    /// Runs a frame; the missile moves along its nose as it pointed at the frame's start.
+    /// </summary>
+    private static void FliesAhead(Transform missile)
+    {
+        var from = missile.position;
+        var ahead = missile.forward;
+        Engine.Step();
+        var moved = missile.position - from;
+        Assert.Equal(moved.magnitude, Vector3.Dot(moved, ahead), moved.magnitude * 0.001f);
+    }
+
     private static float Signed(float angle) { return GeometryUtils.Angle360ToSigned180(angle); }
 
     [Fact]
@@ -145,7 +157,8 @@ public class FlightTests
 
         Play.Run("click missileButton");
         var missile = Object.FindObjectOfType<PlayerMissile>();
-        Until(() => missile.explosion.activeSelf, 3);
+        for (int frames = 180; frames > 0 && !missile.explosion.activeSelf; frames--) FliesAhead(missile.transform);
+        Assert.True(missile.explosion.activeSelf);
         Assert.False(enemy.GetComponent<Collider>().enabled);
 
         Until(() => survival.missiles.Any(m => m.transform.position.z - jet.transform.position.z > -40));
@@ -155,10 +168,22 @@ public class FlightTests
         Assert.False(jet.IsDead);
         Assert.Contains(jet.GetComponents<AudioSource>().SelectMany(s => s.played), c => c.name == "missileApproach");
 
+        // A missile turns after the jet that steers aside.
+        System.Func<GameObject, bool> behind = m => m != lured.gameObject && m.transform.position.z - jet.transform.position.z > -400;
+        Until(() => survival.missiles.Any(behind));
+        var chaser = survival.missiles.First(behind).transform;
+        Play.Run("axis Horizontal 1");
+        for (int frames = 30; frames > 0; frames--) FliesAhead(chaser);
+        Play.Run("axis Horizontal 0");
+
         Until(() => survival.missiles.Any(m => m != lured.gameObject && m.transform.position.z - jet.transform.position.z > -30));
         Play.Run("click rollButton", "wait 2");
         Assert.False(jet.IsDead);
         Assert.Equal(1, dodges);
+
+        // The exploded missile, taken from the pool again, is drawn.
+        Play.Run("click missileButton");
+        Assert.True(missile.gameObject.activeSelf && missile.GetComponent<MeshRenderer>().enabled);
         Assert.Empty(Engine.errors);
     }
 
