@@ -6,9 +6,9 @@ public static class EzSharing
     
     public static void TwitterShare(string url, string text = null)
     {
-        // A null or empty url leaves the url parameter out. The text is appended unescaped.
-        var tweetLink = string.IsNullOrEmpty(url) ? string.Empty : "&url=" + Uri.EscapeUriString(url);
-        var webLink = "https://twitter.com/intent/tweet?text=" + text + tweetLink;
+        // A null or empty url leaves the url parameter out.
+        var tweetLink = string.IsNullOrEmpty(url) ? string.Empty : "&url=" + Uri.EscapeDataString(url);
+        var webLink = "https://twitter.com/intent/tweet?text=" + Uri.EscapeDataString(text ?? string.Empty) + tweetLink;
 
         Application.OpenURL(webLink);
     }
@@ -23,7 +23,7 @@ public static class EzSharing
             return;
         }
 
-        var webLink = "https://fb.com/sharer.php?u=" + Uri.EscapeUriString(url);
+        var webLink = "https://fb.com/sharer.php?u=" + Uri.EscapeDataString(url);
 
         Application.OpenURL(webLink);
     }
@@ -37,12 +37,11 @@ public static class EzSharing
             return;
         }
 
-        // Null parameters are omitted. Title and description are appended unescaped, and noparse
-        // is written as "True" or "False".
-        var titleParam = title == null ? string.Empty : "&title=" + title;
-        var descriptionParam = description == null ? string.Empty : "&description=" + description;
-        var imageURLParam = imageURL == null ? string.Empty : "&image=" + Uri.EscapeUriString(imageURL);
-        var webLink = "https://vk.com/share.php?url=" + Uri.EscapeUriString(url) + titleParam + descriptionParam + imageURLParam + "&noparse=" + noparse;
+        // Null parameters are omitted, and noparse is written as "True" or "False".
+        var titleParam = title == null ? string.Empty : "&title=" + Uri.EscapeDataString(title);
+        var descriptionParam = description == null ? string.Empty : "&description=" + Uri.EscapeDataString(description);
+        var imageURLParam = imageURL == null ? string.Empty : "&image=" + Uri.EscapeDataString(imageURL);
+        var webLink = "https://vk.com/share.php?url=" + Uri.EscapeDataString(url) + titleParam + descriptionParam + imageURLParam + "&noparse=" + noparse;
 
         Application.OpenURL(webLink);
     }

@@ -57,9 +57,9 @@ public class ComponentsTests
         Assert.Contains("1", log);
         Assert.Equal(new[]
         {
-            "https://fb.com/sharer.php?u=https://play.google.com/store/apps/details?id=com.example.skygame",
-            "https://vk.com/share.php?url=https://play.google.com/store/apps/details?id=com.example.skygame&title=wdwdwdwd&noparse=False",
-            "https://twitter.com/intent/tweet?text=&url=https://play.google.com/store/apps/details?id=com.example.skygame",
+            "https://fb.com/sharer.php?u=https%3A%2F%2Fplay.google.com%2Fstore%2Fapps%2Fdetails%3Fid%3Dcom.example.skygame",
+            "https://vk.com/share.php?url=https%3A%2F%2Fplay.google.com%2Fstore%2Fapps%2Fdetails%3Fid%3Dcom.example.skygame&title=wdwdwdwd&noparse=False",
+            "https://twitter.com/intent/tweet?text=&url=https%3A%2F%2Fplay.google.com%2Fstore%2Fapps%2Fdetails%3Fid%3Dcom.example.skygame",
             "https://twitter.com/intent/tweet?text=",
         }, Application.openedUrls);
 
@@ -73,11 +73,17 @@ public class ComponentsTests
     public void SharingRejectsANullUrlAndEscapesAndAnglesMapToSigned180()
     {
         Engine.Reset();
-        EzSharing.VKShare("https://a.b/c d");
+        EzSharing.VKShare("https://a.b/c d?x=1&y=2", "Q&A #1", "1+1");
+        EzSharing.TwitterShare("https://a.b/?x=1&y=2", "Q&A #1");
         EzSharing.FacebookShare(string.Empty);
         EzSharing.FacebookShare(null);
         EzSharing.VKShare(null);
-        Assert.Equal(new[] { "https://vk.com/share.php?url=https://a.b/c%20d&noparse=False", "https://fb.com/sharer.php?u=" }, Application.openedUrls);
+        Assert.Equal(new[]
+        {
+            "https://vk.com/share.php?url=https%3A%2F%2Fa.b%2Fc%20d%3Fx%3D1%26y%3D2&title=Q%26A%20%231&description=1%2B1&noparse=False",
+            "https://twitter.com/intent/tweet?text=Q%26A%20%231&url=https%3A%2F%2Fa.b%2F%3Fx%3D1%26y%3D2",
+            "https://fb.com/sharer.php?u=",
+        }, Application.openedUrls);
         Assert.Equal(2, Debug.history.Count(line => line == "URL can't be null"));
 
         Assert.Equal(-45f, GeometryUtils.Angle360ToSigned180(315));
