@@ -458,6 +458,7 @@ public class OneWayFlightGameMode : AbstractComponentGameMode
             if (timeToInterception == 0f)
             {
                 LeanPool.Despawn(ej.gameObject);
+                return;
             }
             float speed = GetPlayerJetController().currentSpeed;
 
@@ -516,6 +517,7 @@ public class OneWayFlightGameMode : AbstractComponentGameMode
             {
                 if (c2.CompareTag("Enemy") || c2.CompareTag("Player"))
                 {
+                    LeanPool.Despawn(ej.gameObject);
                     return;
                 }
             }
@@ -547,6 +549,7 @@ public class OneWayFlightGameMode : AbstractComponentGameMode
                     if (c2.gameObject != ej.gameObject)
                     {
                         LeanPool.Despawn(ej.gameObject);
+                        return;
                     }
                 }
             }
