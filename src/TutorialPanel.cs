@@ -263,8 +263,7 @@ public class TutorialPanel : MonoBehaviour, IGameModeUIWidget
 
     private IEnumerator LoopTutorialCoroutine()
     {
-        // Without a loop the coroutine ends at once, LOOP_TUTORIAL stays unset, and the flares
-        // step is not started from here.
+        // Without a loop LOOP_TUTORIAL stays unset and the flares step starts at once.
         if (gameMode.GetPlayerJetConfig().HaveLoop())
         {
             // Twenty seconds of scaled game time pass before checking begins.
@@ -287,6 +286,10 @@ public class TutorialPanel : MonoBehaviour, IGameModeUIWidget
                 }
                 yield return null;
             }
+        }
+        else
+        {
+            StartCoroutine(FlaresTutorialCoroutine());
         }
     }
 
