@@ -38,6 +38,8 @@ public class MachineGun : MonoBehaviour
 
     private Transform trans;
 
+    private readonly HashSet<EnemyJetController> subscribed = new HashSet<EnemyJetController>();
+
     /// <summary>
     /// Fractional during refill, since rounds are restored per frame in proportion to deltaTime.
     /// </summary>
@@ -76,6 +78,8 @@ public class MachineGun : MonoBehaviour
                 if (enemy.CompareTag("Enemy"))
                 {
                     EnemiesOnFire.Add(enemy.GetComponent<EnemyJetController>());
+                    // Once a use of the jet: its handlers are dropped when it is spawned again.
+                    if (!subscribed.Add(enemy.GetComponentInParent<EnemyJetController>())) continue;
                     enemy.GetComponentInParent<EnemyJetController>().OnEnemyDead += () =>
                     {
                         EnemiesOnFire.Remove(enemy.GetComponentInParent<EnemyJetController>());
@@ -83,12 +87,13 @@ public class MachineGun : MonoBehaviour
                     enemy.GetComponentInParent<EnemyJetController>().OnEnemyDespawn += () =>
                     {
                         EnemiesOnFire.Remove(enemy.GetComponentInParent<EnemyJetController>());
+                        subscribed.Remove(enemy.GetComponentInParent<EnemyJetController>());
                     };
                 }
             }
         }
 
-        if (IsFire && canFire && currentShots >= 0)
+        if (IsFire && canFire && currentShots >= 1)
         {
             foreach (var enemy in EnemiesOnFire)
             {
@@ -100,7 +105,7 @@ public class MachineGun : MonoBehaviour
             // frame rate.
             StartCoroutine(InterShoot());
         }
-        else if (IsFire && currentShots <= 0)
+        else if (IsFire && currentShots < 1)
         {
             EndShooting();
         }

@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using System.Linq;
+using System.Reflection;
 using UnityEngine;
 using UnityStandardAssets.ImageEffects;
 using Xunit;
@@ -148,9 +149,13 @@ public class FlightTests
         var gun = jet.GetComponentInChildren<MachineGun>();
         Input.SetKey(KeyCode.Space, true);
         Play.Run("wait 0.2");
+        // The gun listens for the death of an enemy in its line once, not each frame.
+        var dead = typeof(EnemyJetController).GetField("OnEnemyDead", BindingFlags.NonPublic | BindingFlags.Instance);
+        int handlers = ((System.Delegate)dead.GetValue(enemy)).GetInvocationList().Length;
         Input.SetKey(KeyCode.Space, false);
         Play.Run("wait 0.05");
         Assert.InRange(enemy.Health, 1, 100 - gun.damage);
+        Assert.Equal(handlers, ((System.Delegate)dead.GetValue(enemy)).GetInvocationList().Length);
         Assert.True(gun.CurrentShots < gun.Magazine);
         Play.Run("wait " + gun.reloadtime);
         Assert.Equal(gun.Magazine, gun.CurrentShots);
