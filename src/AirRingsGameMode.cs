@@ -413,6 +413,6 @@ public class AirRingsGameMode : AbstractComponentGameMode
         TimeSpan t = new TimeSpan(0, 0, seconds);
         DateTime d = new DateTime(t.Ticks);
 
-        return d.ToString(seconds >= 3600 ? "hh:mm:ss" : "mm:ss");
+        return seconds >= 3600 ? ((int)t.TotalHours).ToString("00") + d.ToString(":mm:ss") : d.ToString("mm:ss");
     }
 }

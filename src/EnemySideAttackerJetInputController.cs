@@ -43,6 +43,7 @@ public class EnemySideAttackerJetInputController : MonoBehaviour
 
         jetController.destroyerReact = false;
         directSpeedControl = true;
+        InFrontFlight = false;
     }
 
     void Update()

@@ -164,8 +164,8 @@ public class PlayerJetCamera : MonoBehaviour
         {
             // While not following, FOV narrows at 15° per second toward the minimum.
             jetRenderCamera.fieldOfView = jetRenderCamera.fieldOfView - 15f * Time.deltaTime;
-            mainCamera.fieldOfView = jetRenderCamera.fieldOfView;
             jetRenderCamera.fieldOfView = Mathf.Clamp(jetRenderCamera.fieldOfView, minFieldOfView, maxFieldOfView);
+            mainCamera.fieldOfView = jetRenderCamera.fieldOfView;
         }
         
     }

@@ -224,7 +224,7 @@ public class SimpleEnemyJetAnimation : MonoBehaviour
 
         if (currentSpeed > 0)
         {
-            var trailAlpha = Mathf.Lerp(minTrailAlpha, maxTrailAlpha, jetController.currentSpeed / (jetController.maxSpeed - jetController.minSpeed));
+            var trailAlpha = Mathf.Lerp(minTrailAlpha, maxTrailAlpha, currentSpeed / (jetController.maxSpeed - jetController.minSpeed));
             Color tempColor = trailMaterial.GetColor("_Color");
             tempColor.a = trailAlpha;
             trailMaterial.SetColor("_Color", tempColor);

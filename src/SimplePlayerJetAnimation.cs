@@ -381,7 +381,7 @@ public class SimplePlayerJetAnimation : MonoBehaviour {
         // material, so every renderer using it changes.
         if(curSpeed > 0)
         {
-            float alpha = Mathf.Lerp(minTrailAlpha, maxTrailAlpha, jetController.currentSpeed / (jetController.maxSpeed - jetController.minSpeed));
+            float alpha = Mathf.Lerp(minTrailAlpha, maxTrailAlpha, curSpeed / (jetController.maxSpeed - jetController.minSpeed));
             Color col = trailMaterial.GetColor("_Color");
             col.a = alpha;
             trailMaterial.SetColor("_Color", col);

@@ -527,8 +527,7 @@ public class SurvivalGameMode : AbstractComponentGameMode
             // Picks the score by LoosedControl, then clears the flag after scoring.
             targetPlaneController.OnEnemyDead += () =>
             {
-                if (targetPlaneController.LoosedControl)
-                    enemies.Remove(targetPlaneController.gameObject);
+                enemies.Remove(targetPlaneController.gameObject);
 
                 // Score, bonus popup and message only while the player lives.
                 if (!GetPlayerJetController().IsDead)
