@@ -371,7 +371,7 @@ public class OneWayFlightGameMode : AbstractComponentGameMode
     /// <summary>
     /// Method that spawn all enemy flying in the same direction.
     /// </summary>
-    /// <param name="dist">Distacion from spawn point to player.</param>
+    /// <param name="dist">Distance from spawn point to player.</param>
     /// <param name="randomDeviation">Does the plane need a random deviation from the player's trajectory?</param>
     private void SpawnEnemyPlane(float dist, bool randomDeviation)
     {
@@ -446,8 +446,8 @@ public class OneWayFlightGameMode : AbstractComponentGameMode
         var index = UnityEngine.Random.Range(0, targetPlanePrefabs.Count);
         var ej = LeanPool.Spawn(targetPlanePrefabs[index], pos, rot);
 
-        var ebai = ej.GetComponent<PlaneInputController>();
-        if (ebai != null && ebai.type == PlaneInputController.TrajectoryType.patrol)
+        var planeInput = ej.GetComponent<PlaneInputController>();
+        if (planeInput != null && planeInput.type == PlaneInputController.TrajectoryType.patrol)
         {
             ej.ForwardOnly();
             float minSpeed = 80f;
@@ -464,19 +464,19 @@ public class OneWayFlightGameMode : AbstractComponentGameMode
 
             // Example: speed 200, timeToInterception 10, maxSpeed 1500, minSpeed 80 gives (2000 −
             // 1500) / 800 = 0.625.
-            float borbon = (speed*timeToInterception - maxSpeed) / (minSpeed * timeToInterception);
+            float approachCos = (speed*timeToInterception - maxSpeed) / (minSpeed * timeToInterception);
 
-            if (borbon > 0.9f)
+            if (approachCos > 0.9f)
             {
                 minSpeed += 20;
             }
 
             // Clamping to [-1, 0.9] keeps Acos defined. With 0.625, acos is about 51.3°, its sine
             // is about 0.78 and len is about 80 × 10 × 0.78 ≈ 625.
-            borbon = Mathf.Clamp(borbon, -1, 0.9f);
+            approachCos = Mathf.Clamp(approachCos, -1, 0.9f);
 
-            print(borbon);
-            float len = minSpeed * timeToInterception * Mathf.Sin(Mathf.Acos(borbon));
+            print(approachCos);
+            float len = minSpeed * timeToInterception * Mathf.Sin(Mathf.Acos(approachCos));
 
             float signX = 1;
             if (UnityEngine.Random.value < 0.5f)
@@ -484,9 +484,8 @@ public class OneWayFlightGameMode : AbstractComponentGameMode
                 signX *= -1;
             }
 
-            // 57.29578 converts the Acos result from radians to degrees. signX mirrors the
-            // approach to the left or the right.
-            rot = Quaternion.Euler(0, signX * Mathf.Acos(borbon)*57.29578f, 0);
+            // signX mirrors the approach to the left or the right.
+            rot = Quaternion.Euler(0, signX * Mathf.Acos(approachCos)*Mathf.Rad2Deg, 0);
 
 
             // The plane is placed maxSpeed units ahead and len units to the side opposite signX.
@@ -525,7 +524,7 @@ public class OneWayFlightGameMode : AbstractComponentGameMode
             ej.transform.position = pos;
             ej.transform.rotation = rot;
 
-            ebai.SetTarget(GetPlayerJetController());
+            planeInput.SetTarget(GetPlayerJetController());
             
         }
         else
@@ -565,7 +564,7 @@ public class OneWayFlightGameMode : AbstractComponentGameMode
             ej.currentSpeed = 80f;
             ej.StopHorMove();
             ej.StopVertMove();
-            if (ebai != null) ebai.SetTarget(GetPlayerJetController());
+            if (planeInput != null) planeInput.SetTarget(GetPlayerJetController());
 
         }
 
@@ -586,15 +585,15 @@ public class OneWayFlightGameMode : AbstractComponentGameMode
 
         // If an enemy lies ahead on the same line, the new plane is capped at that enemy's speed
         // so it does not catch up from behind.
-        RaycastHit[] ray = Physics.SphereCastAll(pos, 3f, playerJet.transform.forward);
-        foreach (var r in ray)
+        RaycastHit[] hitsAhead = Physics.SphereCastAll(pos, 3f, playerJet.transform.forward);
+        foreach (var r in hitsAhead)
         {
             if (r.collider.CompareTag("Enemy"))
             {
-                EnemyJetController engine = r.collider.gameObject.GetComponent<EnemyJetController>();
-                if (engine != null)
+                EnemyJetController enemy = r.collider.gameObject.GetComponent<EnemyJetController>();
+                if (enemy != null)
                 {
-                    ej.currentSpeed = Mathf.Clamp(ej.currentSpeed, ej.minSpeed, engine.currentSpeed);
+                    ej.currentSpeed = Mathf.Clamp(ej.currentSpeed, ej.minSpeed, enemy.currentSpeed);
                     ej.ReleaseDrossel();
                 }
             }
@@ -602,15 +601,15 @@ public class OneWayFlightGameMode : AbstractComponentGameMode
 
         // If an enemy lies behind, the new plane is kept at least as fast as it so the enemy does
         // not ram it.
-        RaycastHit[] ray1 = Physics.SphereCastAll(pos, 3f, -playerJet.transform.forward);
-        foreach (var r in ray1)
+        RaycastHit[] hitsBehind = Physics.SphereCastAll(pos, 3f, -playerJet.transform.forward);
+        foreach (var r in hitsBehind)
         {
             if (r.collider.CompareTag("Enemy"))
             {
-                EnemyJetController engine = r.collider.gameObject.GetComponent<EnemyJetController>();
-                if (engine != null)
+                EnemyJetController enemy = r.collider.gameObject.GetComponent<EnemyJetController>();
+                if (enemy != null)
                 {
-                    ej.currentSpeed = Mathf.Clamp(ej.currentSpeed, engine.currentSpeed, ej.maxSpeed);
+                    ej.currentSpeed = Mathf.Clamp(ej.currentSpeed, enemy.currentSpeed, ej.maxSpeed);
                     ej.ReleaseDrossel();
                 }
             }
@@ -651,18 +650,18 @@ public class OneWayFlightGameMode : AbstractComponentGameMode
         {
             return 0;
         }
-        float deltaTime = UnityEngine.Random.Range(3f, 20f);
-        float minDist = GetPlayerJetController().currentSpeed * deltaTime;
-        float targetPoint1 = playerJet.transform.position.z + minDist;
+        float leadTime = UnityEngine.Random.Range(3f, 20f);
+        float minDist = GetPlayerJetController().currentSpeed * leadTime;
+        float targetPoint = playerJet.transform.position.z + minDist;
         foreach(var val in interceptionPoints)
         {
-            if(Mathf.Abs(val - targetPoint1) < 30)
+            if(Mathf.Abs(val - targetPoint) < 30)
             {
                 return GetTiming(++iteration);
             }
         }
-        interceptionPoints.Add(targetPoint1);
-        return deltaTime;
+        interceptionPoints.Add(targetPoint);
+        return leadTime;
     }
 
 }

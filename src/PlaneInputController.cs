@@ -60,10 +60,10 @@ public class PlaneInputController : MonoBehaviour
     {
         if(type == TrajectoryType.patrol && target != null)
         {
-            var ddd = Vector3.SqrMagnitude(trans.position - player.position);
+            var sqrDistance = Vector3.SqrMagnitude(trans.position - player.position);
             // A patrol jet despawns at about 2121 units from the player (squared distance
             // 4,500,000) or beyond 1000 on the world x axis.
-            if (ddd >= 4500000f || Mathf.Abs(trans.position.x) > 1000)
+            if (sqrDistance >= 4500000f || Mathf.Abs(trans.position.x) > 1000)
             {
                 LeanPool.Despawn(this.gameObject);
             }
