@@ -54,7 +54,7 @@ public abstract class AbstractComponentGameMode : MonoBehaviour {
     public abstract JetConfigurator GetPlayerJetConfig();
     public abstract PlayerJetInputController GetPlayerJetInputController();
     public abstract float GetInGameTime();
-    public abstract float GetDistanseKmh();
+    public abstract float GetDistanceKm();
     public abstract void PauseOnOff();
     public abstract void GameOver();
     public abstract void ExitGame();

@@ -280,7 +280,7 @@ public class AirRingsGameMode : AbstractComponentGameMode
     /// The distance the player covered in kilometers.
     /// </summary>
     /// <returns>Covered distance.</returns>
-    public override float GetDistanseKmh()
+    public override float GetDistanceKm()
     {
         // The distance is signed and measured along the jet's current forward axis through
         // startPosition, so turning the jet changes what is measured.
@@ -365,7 +365,7 @@ public class AirRingsGameMode : AbstractComponentGameMode
 
         while (isPlaying)
         {
-            var dist = (int)GetDistanseKmh();
+            var dist = (int)GetDistanceKm();
             // Example: going from fixedKM 2 to 3 km adds 1 × 100 = 100. If the measured distance
             // drops, the difference is negative and score goes down.
             score += (dist - fixedKM) * scoreForKm;

@@ -148,7 +148,7 @@ public class FreeFlightGameMode : AbstractComponentGameMode
         return Time.time - startTime ;
     }
 
-    public override float GetDistanseKmh()
+    public override float GetDistanceKm()
     {
         // The distance is signed and taken along the current forward axis through startPosition.
         var t = new Plane(playerJet.transform.forward, startPosition);

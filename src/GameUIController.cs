@@ -123,7 +123,7 @@ public class GameUIController : AbstractGameUIController
         }
         if (gameStarted)
         {
-            distanceText.text = gameMode.GetDistanseKmh().ToString("0.0") + " km";
+            distanceText.text = gameMode.GetDistanceKm().ToString("0.0") + " km";
         }
     }
 

@@ -275,11 +275,11 @@ public class OneWayFlightGameMode : AbstractComponentGameMode
     /// The distance the player covered in kilometers.
     /// </summary>
     /// <returns>Covered distance.</returns>
-    public override float GetDistanseKmh()
+    public override float GetDistanceKm()
     {
-        return GetPlayerJetConfig().UnitToKm(GetDistanse());
+        return GetPlayerJetConfig().UnitToKm(GetDistance());
     }
-    private float GetDistanse()
+    private float GetDistance()
     {
         var t = new Plane(playerJet.transform.forward, startPosition);
         float d = t.GetDistanceToPoint(playerJet.transform.position);
@@ -319,7 +319,7 @@ public class OneWayFlightGameMode : AbstractComponentGameMode
 
         while (isPlaying)
         {
-            var dist = (int)GetDistanseKmh();
+            var dist = (int)GetDistanceKm();
             score += (dist - fixedKM) * scoreForKm;
 
             fixedKM = dist;
@@ -379,7 +379,7 @@ public class OneWayFlightGameMode : AbstractComponentGameMode
         // start, all along the current forward axis.
         var pos = GetPlayerJetController().anchorPoint.transform.position
             + playerJet.transform.forward * dist
-            + playerJet.transform.forward * GetDistanse();
+            + playerJet.transform.forward * GetDistance();
         
         if (randomDeviation)
         {

@@ -238,7 +238,7 @@ public class PursuitGameMode : AbstractComponentGameMode
         }
     }
 
-    public override float GetDistanseKmh()
+    public override float GetDistanceKm()
     {
         // The distance is measured along the current heading from the point where the countdown
         // ended, so turning changes it. The result is in kilometres.
@@ -304,7 +304,7 @@ public class PursuitGameMode : AbstractComponentGameMode
         OnTargetPlaneSpawn.Invoke(targetPlaneController);
     }
 
-    public float GetDistanseToTargetKm()
+    public float GetDistanceToTargetKm()
     {
         if (targetPlaneController != null)
         {
@@ -329,7 +329,7 @@ public class PursuitGameMode : AbstractComponentGameMode
         fixedKM = 0;
         while (isPlaying)
         {
-            int dist = (int)GetDistanseKmh();
+            int dist = (int)GetDistanceKm();
             score += (dist - fixedKM) * scoreForKm;
             fixedKM = dist;
             yield return null;
@@ -345,7 +345,7 @@ public class PursuitGameMode : AbstractComponentGameMode
     {
         if (targetPlaneController != null)
         {
-            float distT = GetDistanseToTargetKm();
+            float distT = GetDistanceToTargetKm();
             if (distT >= 0)
             {
                 if (distT > scoreOnDistance[0].maxDist)

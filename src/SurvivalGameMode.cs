@@ -365,9 +365,9 @@ public class SurvivalGameMode : AbstractComponentGameMode
             return endTime - startTime;
         }
 
-        public override float GetDistanseKmh()
+        public override float GetDistanceKm()
         {
-            return GetPlayerJetConfig().UnitToKm(GetDistanse());
+            return GetPlayerJetConfig().UnitToKm(GetDistance());
         }
 
         /// <summary>
@@ -375,7 +375,7 @@ public class SurvivalGameMode : AbstractComponentGameMode
         /// forward is +Z, the start is at z=0 and the jet is at z=1200, which gives 1200. Turning
         /// changes the axis.
         /// </summary>
-        float GetDistanse()
+        float GetDistance()
         {
             var plane = new Plane(playerJet.transform.forward, startPosition);
             var dist = plane.GetDistanceToPoint(playerJet.transform.position);
@@ -414,7 +414,7 @@ public class SurvivalGameMode : AbstractComponentGameMode
             fixedKM = 0;
             while (isPlaying)
             {
-                int dist = (int)GetDistanseKmh();
+                int dist = (int)GetDistanceKm();
                 score += (dist - fixedKM) * scoreForKm;
                 fixedKM = dist;
                 yield return null;
@@ -480,7 +480,7 @@ public class SurvivalGameMode : AbstractComponentGameMode
                 vertPos = GetPlayerJetController().GetVerticalPositon() + delta;
             }
 
-            Vector3 position = GetPlayerJetController().anchorPoint.transform.position + playerJet.transform.forward * dist + playerJet.transform.forward * GetDistanse();
+            Vector3 position = GetPlayerJetController().anchorPoint.transform.position + playerJet.transform.forward * dist + playerJet.transform.forward * GetDistance();
 
             position += playerJet.transform.right * Mathf.Lerp(-GetPlayerJetController().MaxHorDeviation, GetPlayerJetController().MaxHorDeviation, horPos);
             position += playerJet.transform.up * Mathf.Lerp(-GetPlayerJetController().MaxVertDeviation, GetPlayerJetController().MaxVertDeviation, vertPos);
@@ -573,7 +573,7 @@ public class SurvivalGameMode : AbstractComponentGameMode
                 horPos = GetPlayerJetController().GetHorizontalPosition() + delta;
             }
 
-            Vector3 position = GetPlayerJetController().anchorPoint.transform.position + playerJet.transform.forward * dist + playerJet.transform.forward * GetDistanse();
+            Vector3 position = GetPlayerJetController().anchorPoint.transform.position + playerJet.transform.forward * dist + playerJet.transform.forward * GetDistance();
 
             position += playerJet.transform.right * Mathf.Lerp(-GetPlayerJetController().MaxHorDeviation, GetPlayerJetController().MaxHorDeviation, horPos);
             Quaternion rotation = playerJet.transform.rotation;
@@ -648,7 +648,7 @@ public class SurvivalGameMode : AbstractComponentGameMode
             delta = 0.5f + signBackDelta * delta;
             signBackDelta *= -1;
 
-            Vector3 position = GetPlayerJetController().anchorPoint.transform.position + playerJet.transform.forward * dist + playerJet.transform.forward * GetDistanse();
+            Vector3 position = GetPlayerJetController().anchorPoint.transform.position + playerJet.transform.forward * dist + playerJet.transform.forward * GetDistance();
 
             Quaternion rotation = playerJet.transform.rotation;
 

@@ -122,7 +122,7 @@ public class GameTests
         Until(() => Text("bonusText") == "+500", 40);
         Until(() => Text("distanceWarningText") == "You overtook the target! Slow down!", 60);
         Until(() => !mode.IsPlaying(), 40);
-        Assert.True(mode.GetDistanseToTargetKm() < -2);
+        Assert.True(mode.GetDistanceToTargetKm() < -2);
         Assert.True(Shown("gameOverPanel"));
         Assert.False(Shown("distanceWarningText"));
         Assert.Empty(Engine.errors);
@@ -141,7 +141,7 @@ public class GameTests
         Until(() => Text("bonusText") == "+100", 60);
         Until(() => Text("distanceWarningText") == "The target is getting away! Speed up!", 60);
         Until(() => !mode.IsPlaying(), 40);
-        Assert.True(mode.GetDistanseToTargetKm() > 8);
+        Assert.True(mode.GetDistanceToTargetKm() > 8);
         Assert.True(Shown("gameOverPanel"));
         Assert.False(Shown("throttleSlider"));
         Assert.Empty(Engine.errors);
