@@ -43,7 +43,7 @@ public abstract class AbstractComponentGameMode : MonoBehaviour {
     /// Set by subclasses. GameWasFinished returns it, which tells a finished game apart from an
     /// exit.
     /// </summary>
-    protected bool gameWasFinised;
+    protected bool gameWasFinished;
 
     public event System.Action<int> OnBonusScoreReceived = (a) => { };
     protected void OnBonusScoreReceivedEventCall(int score) { OnBonusScoreReceived(score); }
@@ -69,7 +69,7 @@ public abstract class AbstractComponentGameMode : MonoBehaviour {
         return score;
     }
     public bool GameWasFinished() {
-        return gameWasFinised;
+        return gameWasFinished;
     }
 
     /// <summary>

@@ -89,7 +89,7 @@ public abstract class AbstractJetController : MonoBehaviour
     /// <summary>
     /// 0 at the bottom of the corridor, 1 at the top.
     /// </summary>
-    public float GetVerticalPositon()
+    public float GetVerticalPosition()
     {
         return anchorPoint == null ? 0.5f : Mathf.InverseLerp(-MaxVertDeviation, MaxVertDeviation, GetVerticalOffset());
     }
@@ -150,7 +150,7 @@ public abstract class AbstractJetController : MonoBehaviour
     /// </summary>
     public void StopVertMove()
     {
-        currentVerticalTargetPosition = GetVerticalPositon();
+        currentVerticalTargetPosition = GetVerticalPosition();
     }
 
     /// <summary>

@@ -8,10 +8,10 @@ public class AdditionalEffect : MonoBehaviour
     private void Awake()
     {
         gameObject.SetActive(Managers.settingsManager.enableEffects);
-        Managers.settingsManager.OnEffectsEnabled += OnEffectsSettignsChanged;
+        Managers.settingsManager.OnEffectsEnabled += OnEffectsSettingsChanged;
     }
 
-    private void OnEffectsSettignsChanged(bool isEnable)
+    private void OnEffectsSettingsChanged(bool isEnable)
     {
         gameObject.SetActive(isEnable);
     }
@@ -21,7 +21,7 @@ public class AdditionalEffect : MonoBehaviour
         // The manager may already be gone at shutdown, hence the null check.
         if (Managers.settingsManager != null)
         {
-            Managers.settingsManager.OnEffectsEnabled -= OnEffectsSettignsChanged;
+            Managers.settingsManager.OnEffectsEnabled -= OnEffectsSettingsChanged;
         }
     }
 }

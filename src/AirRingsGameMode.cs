@@ -70,7 +70,7 @@ public class AirRingsGameMode : AbstractComponentGameMode
             }
             endTime = Time.time;
             isPlaying = false;
-            gameWasFinised = true;
+            gameWasFinished = true;
 
             // Rewards are added after endTime is set and before the coroutines stop, so the score
             // they see includes everything up to this moment.
@@ -102,7 +102,7 @@ public class AirRingsGameMode : AbstractComponentGameMode
             }
             endTime = Time.time;
             isPlaying = false;
-            gameWasFinised = true;
+            gameWasFinished = true;
 
             AddRewardsToPlayer();
 

@@ -60,7 +60,7 @@ public class EnemyForwardAttackerJetInputController : MonoBehaviour
         if (distance > laneChangeDistance)
         {
             jetController.currentHorizontalTargetPosition = target.GetHorizontalPosition();
-            jetController.currentVerticalTargetPosition = target.GetVerticalPositon();
+            jetController.currentVerticalTargetPosition = target.GetVerticalPosition();
         }
     }
 

@@ -152,7 +152,7 @@ public class EnemySideAttackerJetInputController : MonoBehaviour
                 jetController.currentHorizontalTargetPosition = target.GetHorizontalPosition();
             }
 
-            if (jetController.currentVerticalTargetPosition > target.GetVerticalPositon())
+            if (jetController.currentVerticalTargetPosition > target.GetVerticalPosition())
             {
                 jetController.currentVerticalTargetPosition -= 0.03f * Time.deltaTime;
             }
@@ -161,9 +161,9 @@ public class EnemySideAttackerJetInputController : MonoBehaviour
                 jetController.currentVerticalTargetPosition += 0.03f * Time.deltaTime;
             }
 
-            if (Mathf.Abs(jetController.currentVerticalTargetPosition - target.GetVerticalPositon()) < 0.03f * Time.deltaTime)
+            if (Mathf.Abs(jetController.currentVerticalTargetPosition - target.GetVerticalPosition()) < 0.03f * Time.deltaTime)
             {
-                jetController.currentVerticalTargetPosition = target.GetVerticalPositon();
+                jetController.currentVerticalTargetPosition = target.GetVerticalPosition();
             }
         }
     }

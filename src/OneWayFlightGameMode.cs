@@ -75,7 +75,7 @@ public class OneWayFlightGameMode : AbstractComponentGameMode
             }
             endTime = Time.time;
             isPlaying = false;
-            gameWasFinised = true;
+            gameWasFinished = true;
 
             AddRewardsToPlayer();
 
@@ -105,7 +105,7 @@ public class OneWayFlightGameMode : AbstractComponentGameMode
             }
             endTime = Time.time;
             isPlaying = false;
-            gameWasFinised = true;
+            gameWasFinished = true;
 
             AddRewardsToPlayer();
 

@@ -39,7 +39,7 @@ public class PlayerJetCamera : MonoBehaviour
         
         // Follows the effects setting live. The subscription is removed in OnDestroy.
         motionBlurEnabled = Managers.settingsManager.enableEffects;
-        Managers.settingsManager.OnEffectsEnabled += OnEffectsSettignsChanged;
+        Managers.settingsManager.OnEffectsEnabled += OnEffectsSettingsChanged;
 
         shake = mainCamera.GetComponent<CameraShake>();
         follow = true;
@@ -198,7 +198,7 @@ public class PlayerJetCamera : MonoBehaviour
         }
     }
 
-    private void OnEffectsSettignsChanged(bool isEnable)
+    private void OnEffectsSettingsChanged(bool isEnable)
     {
         motionBlurEnabled = isEnable;
         // The component is toggled too, since Update skips blur updates while disabled.
@@ -209,7 +209,7 @@ public class PlayerJetCamera : MonoBehaviour
     {
         if (Managers.settingsManager != null)
         {
-            Managers.settingsManager.OnEffectsEnabled -= OnEffectsSettignsChanged;
+            Managers.settingsManager.OnEffectsEnabled -= OnEffectsSettingsChanged;
         }
     }
 }

@@ -83,7 +83,7 @@ public class PursuitGameMode : AbstractComponentGameMode
             }
             endTime = Time.time;
             isPlaying = false;
-            gameWasFinised = true;
+            gameWasFinished = true;
             // Rewards are added before coroutines stop, using the score reached so far.
             AddRewardsToPlayer();
             StopAllCoroutines();
@@ -110,7 +110,7 @@ public class PursuitGameMode : AbstractComponentGameMode
             }
             endTime = Time.time;
             isPlaying = false;
-            gameWasFinised = true;
+            gameWasFinished = true;
             AddRewardsToPlayer();
             StopAllCoroutines();
             if (GetPlayerJetInputController() != null)

@@ -115,13 +115,13 @@ public class SurvivalGameMode : AbstractComponentGameMode
         /// Lane timers count down each frame. A lane spawns when its timer is at or below 0 and its
         /// count is under its cap.
         /// </summary>
-        float spawmTimerForward = 0;
+        float spawnTimerForward = 0;
         int curForwardEnemiesCount = 0;
 
-        float spawmTimerSide = 0;
+        float spawnTimerSide = 0;
         int curSideEnemiesCount = 0;
 
-        float spawmTimerBack = 0;
+        float spawnTimerBack = 0;
         int curBackEnemiesCount = 0;
 
         /// <summary>
@@ -149,7 +149,7 @@ public class SurvivalGameMode : AbstractComponentGameMode
                     PauseOnOff();
                 endTime = Time.time;
                 isPlaying = false;
-                gameWasFinised = true;
+                gameWasFinished = true;
                 AddRewardsToPlayer();
 
                 // Also stops the countdown coroutine. Without this, exiting during the countdown
@@ -181,7 +181,7 @@ public class SurvivalGameMode : AbstractComponentGameMode
                     PauseOnOff();
                 endTime = Time.time;
                 isPlaying = false;
-                gameWasFinised = true;
+                gameWasFinished = true;
                 AddRewardsToPlayer();
 
                 StopAllCoroutines();
@@ -332,9 +332,9 @@ public class SurvivalGameMode : AbstractComponentGameMode
 
             // The first spawn in each lane waits one full interval: 5 s forward, 8 s side, 12 s
             // back with the defaults.
-            spawmTimerForward = spawnTimeForward;
-            spawmTimerSide = spawnTimeSide;
-            spawmTimerBack = spawnTimeBack;
+            spawnTimerForward = spawnTimeForward;
+            spawnTimerSide = spawnTimeSide;
+            spawnTimerBack = spawnTimeBack;
 
             // Distance is measured from where the jet is when control starts, not from the spawn
             // point.
@@ -434,17 +434,17 @@ public class SurvivalGameMode : AbstractComponentGameMode
 
                     // Spawns and despawns both reset the lane timer. A full lane therefore waits a
                     // whole interval after a despawn before spawning again.
-                    if (spawmTimerForward <= 0 && curForwardEnemiesCount < maxForwardEnemiesCount)
+                    if (spawnTimerForward <= 0 && curForwardEnemiesCount < maxForwardEnemiesCount)
                     {
                         SpawnForwardEnemyPlane(spawnDistForward, spawnDelta);
                     }
 
-                    if (spawmTimerSide <= 0 && curSideEnemiesCount < maxSideEnemiesCount)
+                    if (spawnTimerSide <= 0 && curSideEnemiesCount < maxSideEnemiesCount)
                     {
                         SpawnSideEnemyPlane(spawnDistSide, spawnDelta);
                     }
 
-                    if (spawmTimerBack <= 0 && curBackEnemiesCount < maxBackEnemiesCount)
+                    if (spawnTimerBack <= 0 && curBackEnemiesCount < maxBackEnemiesCount)
                     {
                         SpawnBackEnemyPlane(spawnDistBack, spawnBackDelta);
                     }
@@ -453,9 +453,9 @@ public class SurvivalGameMode : AbstractComponentGameMode
                 yield return null;
 
                 // Time.deltaTime is 0 while paused, so timers stop with the game.
-                spawmTimerForward -= Time.deltaTime;
-                spawmTimerSide -= Time.deltaTime;
-                spawmTimerBack -= Time.deltaTime;
+                spawnTimerForward -= Time.deltaTime;
+                spawnTimerSide -= Time.deltaTime;
+                spawnTimerBack -= Time.deltaTime;
             }
         }
 
@@ -473,11 +473,11 @@ public class SurvivalGameMode : AbstractComponentGameMode
                 horPos = GetPlayerJetController().GetHorizontalPosition() + delta;
             }
 
-            float vertPos =  GetPlayerJetController().GetVerticalPositon() - delta;
+            float vertPos =  GetPlayerJetController().GetVerticalPosition() - delta;
 
             if (vertPos < 0)
             {
-                vertPos = GetPlayerJetController().GetVerticalPositon() + delta;
+                vertPos = GetPlayerJetController().GetVerticalPosition() + delta;
             }
 
             Vector3 position = GetPlayerJetController().anchorPoint.transform.position + playerJet.transform.forward * dist + playerJet.transform.forward * GetDistance();
@@ -496,7 +496,7 @@ public class SurvivalGameMode : AbstractComponentGameMode
             {
                 if (h.collider.CompareTag("Enemy"))
                 {
-                    spawmTimerForward += 2;
+                    spawnTimerForward += 2;
                     return;
                 }
             }
@@ -549,7 +549,7 @@ public class SurvivalGameMode : AbstractComponentGameMode
                 {
                     curForwardEnemiesCount = 0;
                 }
-                spawmTimerForward = spawnTimeForward;
+                spawnTimerForward = spawnTimeForward;
 
                 enemies.Remove(targetPlaneController.gameObject);
             };
@@ -557,7 +557,7 @@ public class SurvivalGameMode : AbstractComponentGameMode
             targetPlaneController.gameObject.GetComponent<EnemyForwardAttackerJetInputController>().SetTarget(GetPlayerJetController());
 
             // A successful spawn restarts the full interval. A blocked spawn only adds 2 s.
-            spawmTimerForward = spawnTimeForward;
+            spawnTimerForward = spawnTimeForward;
         }
 
         /// <summary>
@@ -586,7 +586,7 @@ public class SurvivalGameMode : AbstractComponentGameMode
             {
                 if (h.collider.CompareTag("Enemy"))
                 {
-                    spawmTimerSide += 2;
+                    spawnTimerSide += 2;
                     return;
                 }
             }
@@ -629,14 +629,14 @@ public class SurvivalGameMode : AbstractComponentGameMode
                 {
                     curSideEnemiesCount = 0;
                 }
-                spawmTimerSide = spawnTimeSide;
+                spawnTimerSide = spawnTimeSide;
 
                 enemies.Remove(targetPlaneController.gameObject);
             };
 
             targetPlaneController.gameObject.GetComponent<EnemySideAttackerJetInputController>().SetTarget(GetPlayerJetController());
 
-            spawmTimerSide = spawnTimeSide;
+            spawnTimerSide = spawnTimeSide;
         }
 
         /// <summary>
@@ -692,7 +692,7 @@ public class SurvivalGameMode : AbstractComponentGameMode
                 {
                     curBackEnemiesCount = 0;
                 }
-                spawmTimerBack = spawnTimeBack;
+                spawnTimerBack = spawnTimeBack;
 
                 enemies.Remove(targetPlaneController.gameObject);
             };
@@ -711,7 +711,7 @@ public class SurvivalGameMode : AbstractComponentGameMode
                 };
             };
 
-            spawmTimerBack = spawnTimeBack;
+            spawnTimerBack = spawnTimeBack;
         }
 
         public override List<Rewards> GetRewardsForGame()
