@@ -54,11 +54,6 @@ public class EnemyMissile : MonoBehaviour
 
         checkDistance = true;
 
-        var plane = new Plane(target.transform.forward, target.transform.position);
-
-        float distance = plane.GetDistanceToPoint(transform.position);
-        float time = Mathf.Sqrt(2 * -distance / acceleration) - 1;
-
         StartCoroutine(AlarmCoroutine());
     }
 

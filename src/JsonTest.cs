@@ -22,7 +22,7 @@ public class JsonTest : MonoBehaviour {
         // values.
         string json = JsonConvert.SerializeObject(upgradesDict);
 
-        upgradesDict = (Dictionary<Jets, JetUpgrades>)JsonConvert.DeserializeObject<Dictionary<Jets, JetUpgrades>>(json);
+        upgradesDict = JsonConvert.DeserializeObject<Dictionary<Jets, JetUpgrades>>(json);
         JetUpgrades jetUp = upgradesDict[Jets.F_16];
         int value = jetUp.speedLevel;
         Debug.Log(value);

@@ -95,9 +95,6 @@ public class PlayerMissile : MonoBehaviour
         Vector3 newDir = Vector3.RotateTowards(transform.forward, targetDir, rotateSpeed  * Time.deltaTime, 0.0f);
 
         transform.rotation = Quaternion.LookRotation(newDir);
-
-        var plane = new Plane(target.transform.forward, target.transform.position);
-        float distance = plane.GetDistanceToPoint(this.transform.position);
     }
 
     void OnTriggerEnter(Collider other)

@@ -486,11 +486,9 @@ public class SurvivalGameMode : AbstractComponentGameMode
             position += playerJet.transform.up * Mathf.Lerp(-GetPlayerJetController().MaxVertDeviation, GetPlayerJetController().MaxVertDeviation, vertPos);
             Quaternion rotation = playerJet.transform.rotation;
 
-            RaycastHit[] hits = null;
-
             // If any Enemy-tagged collider lies in a radius-3 corridor 1000 units ahead, nothing
             // spawns and the lane retries 2 s later.
-            hits = Physics.SphereCastAll(position, 3, playerJet.transform.forward, 1000);
+            RaycastHit[] hits = Physics.SphereCastAll(position, 3, playerJet.transform.forward, 1000);
 
             foreach (var h in hits)
             {
@@ -578,9 +576,7 @@ public class SurvivalGameMode : AbstractComponentGameMode
             position += playerJet.transform.right * Mathf.Lerp(-GetPlayerJetController().MaxHorDeviation, GetPlayerJetController().MaxHorDeviation, horPos);
             Quaternion rotation = playerJet.transform.rotation;
 
-            RaycastHit[] hits = null;
-
-            hits = Physics.SphereCastAll(position, 3, playerJet.transform.forward, 500);
+            RaycastHit[] hits = Physics.SphereCastAll(position, 3, playerJet.transform.forward, 500);
 
             foreach (var h in hits)
             {
