@@ -61,9 +61,9 @@ public class GameInstancesManager : AbstractComponentManager {
             // Only these modes get a destroy collider, placed destroyColliderOffset behind the
             // jet, for example 50 units back on the local z axis with the default value.
             if(mode == GameModes.OneWayFlight || mode == GameModes.AirRings || mode == GameModes.Survival) {
-                GameObject bulletCollider = Instantiate(destroyCollider, selectedJet.transform.position, selectedJet.transform.rotation, selectedJet.transform);
-                bulletCollider.transform.position += destroyColliderOffset;
-                selectedJet.GetComponent<PlayerJetController>().destroyCollider = bulletCollider;
+                GameObject destroyCol = Instantiate(destroyCollider, selectedJet.transform.position, selectedJet.transform.rotation, selectedJet.transform);
+                destroyCol.transform.position += destroyColliderOffset;
+                selectedJet.GetComponent<PlayerJetController>().destroyCollider = destroyCol;
             }
             // In Survival, the flares collider is a child of the jet and starts inactive.
             if(mode == GameModes.Survival) {

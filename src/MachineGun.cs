@@ -32,7 +32,7 @@ public class MachineGun : MonoBehaviour
 
     private bool reloading;
 
-    private AudioSource AS;
+    private AudioSource audioSource;
 
     private bool isSoundPlaying;
 
@@ -59,7 +59,7 @@ public class MachineGun : MonoBehaviour
         jetController.OnStartAerobatic += OnAerobatic;
         jetController.OnEndAerobatic += OnAerobaticEnd;
         trans = transform;
-        AS = GetComponent<AudioSource>();
+        audioSource = GetComponent<AudioSource>();
     }
 
     // Update is called once per frame
@@ -177,8 +177,8 @@ public class MachineGun : MonoBehaviour
         // Repeated calls while firing do not restart the sound.
         if (!isSoundPlaying)
         {
-            if (AS != null)
-                AS.Play();
+            if (audioSource != null)
+                audioSource.Play();
 
             isSoundPlaying = true;
         }
@@ -191,8 +191,8 @@ public class MachineGun : MonoBehaviour
         {
             ps.emissionRate = 0;
         }
-        if(AS != null && isSoundPlaying)
-            AS.Stop();
+        if(audioSource != null && isSoundPlaying)
+            audioSource.Stop();
         isSoundPlaying = false;
     }
     

@@ -169,9 +169,9 @@ public class PursuitGameMode : AbstractComponentGameMode
             Managers.gameInstancesManager.AttachCameraToPlayerJet(GetPlayerJetController());
             if (gameModeUI != null)
             {
-                AbstractGameUIController tempUI = Instantiate(gameModeUI);
-                tempUI.SetGameModeInstance(this);
-                tempUI.Initialize();
+                AbstractGameUIController gui = Instantiate(gameModeUI);
+                gui.SetGameModeInstance(this);
+                gui.Initialize();
             }
             GetPlayerJetInputController().enabled = false;
 
@@ -288,8 +288,8 @@ public class PursuitGameMode : AbstractComponentGameMode
         Vector3 spawnPos = playerJet.transform.position + playerJet.transform.forward * UnityEngine.Random.Range(spawnDistanceMin, spawnDistanceMax);
         Quaternion spawnRot = playerJet.transform.rotation;
         // The integer Random.Range excludes its upper bound, so every prefab index is valid.
-        int indexT = UnityEngine.Random.Range(0, targetPlanePrefabs.Count);
-        targetPlaneController = LeanPool.Spawn(targetPlanePrefabs[indexT], spawnPos, spawnRot);
+        int index = UnityEngine.Random.Range(0, targetPlanePrefabs.Count);
+        targetPlaneController = LeanPool.Spawn(targetPlanePrefabs[index], spawnPos, spawnRot);
         targetPlaneController.mode = mode;
         targetPlaneController.anchorPoint = GetPlayerJetController().anchorPoint;
         targetPlaneController.minSpeed = GetPlayerJetController().minSpeed * targetPlaneStatsRedution;

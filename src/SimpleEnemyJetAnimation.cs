@@ -220,11 +220,11 @@ public class SimpleEnemyJetAnimation : MonoBehaviour
 
     void UpdateTrails()
     {
-        var currentSpeed = jetController.currentSpeed - jetController.minSpeed;
+        var speedAboveMin = jetController.currentSpeed - jetController.minSpeed;
 
-        if (currentSpeed > 0)
+        if (speedAboveMin > 0)
         {
-            var trailAlpha = Mathf.Lerp(minTrailAlpha, maxTrailAlpha, currentSpeed / (jetController.maxSpeed - jetController.minSpeed));
+            var trailAlpha = Mathf.Lerp(minTrailAlpha, maxTrailAlpha, speedAboveMin / (jetController.maxSpeed - jetController.minSpeed));
             Color tempColor = trailMaterial.GetColor("_Color");
             tempColor.a = trailAlpha;
             trailMaterial.SetColor("_Color", tempColor);

@@ -376,12 +376,12 @@ public class SimplePlayerJetAnimation : MonoBehaviour {
 
     void UpdateTrails()
     {
-        float curSpeed = jetController.currentSpeed - jetController.minSpeed;
+        float speedAboveMin = jetController.currentSpeed - jetController.minSpeed;
         // At or below minimum speed, the trail fades to minTrailAlpha. This writes to the shared
         // material, so every renderer using it changes.
-        if(curSpeed > 0)
+        if(speedAboveMin > 0)
         {
-            float alpha = Mathf.Lerp(minTrailAlpha, maxTrailAlpha, curSpeed / (jetController.maxSpeed - jetController.minSpeed));
+            float alpha = Mathf.Lerp(minTrailAlpha, maxTrailAlpha, speedAboveMin / (jetController.maxSpeed - jetController.minSpeed));
             Color col = trailMaterial.GetColor("_Color");
             col.a = alpha;
             trailMaterial.SetColor("_Color", col);
