@@ -282,9 +282,7 @@ public class OneWayFlightGameMode : AbstractComponentGameMode
     private float GetDistance()
     {
         var t = new Plane(playerJet.transform.forward, startPosition);
-        float d = t.GetDistanceToPoint(playerJet.transform.position);
-        return d;
-        
+        return t.GetDistanceToPoint(playerJet.transform.position);
     }
 
     public override void PauseOnOff()

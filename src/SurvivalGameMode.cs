@@ -378,8 +378,7 @@ public class SurvivalGameMode : AbstractComponentGameMode
         float GetDistance()
         {
             var plane = new Plane(playerJet.transform.forward, startPosition);
-            var dist = plane.GetDistanceToPoint(playerJet.transform.position);
-            return dist;
+            return plane.GetDistanceToPoint(playerJet.transform.position);
         }
 
         public override void PauseOnOff()
